@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class InAppController : MonoBehaviour {
+
+	void Start () {
+		
+	}
+}
