@@ -499,6 +499,7 @@ public class AfterGameScript : MonoBehaviour
 
     public void DoCollectx2()
     {
+        StartCoroutine(Duplicate());
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public class CallBotWindow : MonoBehaviour
     public Image iconImage;
     private void Start()
     {
-        if (DataSaver.instance.missionReqs[DataSaver.instance.currMission] <= DataSaver.instance.currMission)
+        if (DataSaver.instance.missionReqs[DataSaver.instance.currMission] <= DataSaver.instance.currMissionCounter)
         {
             // Invokes the third child's button so its listeners run, as a click would.
             transform.GetChild(2).GetComponent<Button>().onClick.Invoke();

@@ -26,6 +26,8 @@ public class CrossPromoScript : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(LoadImage());
+        StartCoroutine(LoadText());
     }
 
     IEnumerator LoadImage()

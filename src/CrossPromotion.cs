@@ -50,6 +50,7 @@ public class CrossPromotion : MonoBehaviour
         // Hiding the panel also sets CrossPromotion_Finished, so the flag is already true before
         // any load starts.
         CloseCrossPromotion();
+        StartCoroutine(Load_CrossPromotion());
     }
 
     /// <summary>

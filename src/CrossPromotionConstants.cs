@@ -58,7 +58,7 @@ public class CrossPromotionCons : MonoBehaviour
 
         if (features.featured != null)
         {
-            CrossPromotion_Constants feat = new CrossPromotion_Constants();
+            CrossPromotion_Constants feat = features.featured[0];
 
             ftLocalValue = feat.featValue;
             // CrossPromotion writes the same field, so whichever load finishes last sets the

@@ -62,6 +62,7 @@ public class CustomizationManager : MonoBehaviour
     {
 		unlockedColor = new Color(1, 1, 1);
 		lockedColor = new Color(0.25f, 0.25f, 0.25f);
+		SetMaterials();
 	}
 
 	/// <summary>

@@ -476,7 +476,7 @@ public class DataBaseManager : MonoBehaviour {
         wwwform.AddField("db_password", db_password);
         wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
-        wwwform.AddField("totalshoots", DataSaver.instance.totalShoots);
+        wwwform.AddField("totalShoots", DataSaver.instance.totalShoots);
         wwwform.AddField("totalGoals", DataSaver.instance.totalGoals);
         wwwform.AddField("topCornerGoals", DataSaver.instance.topCornerGoals);
         wwwform.AddField("poleHits", DataSaver.instance.poleHits);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LevelSystem;
+using static LevelSystem;
 
 public class DebugLevel : MonoBehaviour
 {

@@ -15,6 +15,7 @@ public class GiftScript : MonoBehaviour {
 
 	void Start () {
 		isActive = false;
+		SetGift ();
 	}
 
 	/// <summary>

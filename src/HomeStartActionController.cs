@@ -39,6 +39,7 @@ public class HomeStartActionController : MonoBehaviour {
 	void Start () {
 		FirebaseAnalytics.SetCurrentScreen ("Home", "Home");
 		DataSaver.instance.intentosNivel = 0;
+		StartActions ();
 	}
 
 	public void StartCountLogging(){

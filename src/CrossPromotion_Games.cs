@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CrossPromotion_Games
+{
+    public CrossPromotion_Game[] games;
+}

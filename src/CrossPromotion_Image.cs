@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CrossPromotion_Image
+{
+    public string url;
+    public string frameColor;
+}
