@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using REQ = ChallengeLevelSetter.REQUIREMENT_TYPE;
 
 public static partial class Scenes

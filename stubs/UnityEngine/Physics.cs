@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public float mass = 1, drag;
         public Vector3 velocity;
+        internal override string Describe() { return velocity == Vector3.zero ? null : "velocity: " + velocity; }
     }
 
     public class Collider : Component
