@@ -48,7 +48,7 @@ public class HomeTests
 		Assert.Equal("1/7", Text("ChestStars"));
 		Assert.True(Active("BotWindow"));
 		Assert.Equal("Missions", Text("BotWindowTitle"));
-		Assert.True(Active("Gift"));
+		Assert.True(Host.Find("Gift").GetComponent<GiftScript>().isActive);
 		Assert.False(Active("LevelDetails"));
 		Game.Cmd("click BotWindowClose");
 		Host.Run(1);
