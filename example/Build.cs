@@ -50,6 +50,7 @@ public static partial class Scenes
 		MidevanSpalshSceneLoader loader = Add<MidevanSpalshSceneLoader>("SplashLoader");
 		loader.MainScene = "GDPR";
 		loader.TimeToWait = 0;
+		Add<SoundSplashManager>("SplashSound").gameObject.AddComponent<AudioSource>();
 	}
 
 	public static GameObject Obj(string name, Transform parent = null, bool active = true)

@@ -160,7 +160,7 @@ namespace UnityEngine
                     int n = m.GetParameters().Length;
                     if (n == 0 && best == null) best = m;
                     if (n == 1 && arg != null) { best = m; break; }
-                    if (n == 1 && m.GetParameters()[0].IsOptional && best == null) best = m;
+                    if (n == 1 && (m.GetParameters()[0].IsOptional || !m.GetParameters()[0].ParameterType.IsValueType) && best == null) best = m;
                 }
             }
             methods[key] = best;
