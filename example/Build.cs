@@ -41,9 +41,10 @@ public static partial class Scenes
 
 	static void BuildSplash()
 	{
+		// FacebookManager wakes first: the save's offline hearts ask it whether to sync.
+		Add<FacebookManager>("FacebookManager");
 		Add<DataSaver>("Saver");
 		Add<DataBaseManager>("DataBaseManager").server_url = ServerUrl;
-		Add<FacebookManager>("FacebookManager");
 		Add<GPGSManager>("GPGSManager");
 		Add<MacroAdsManager>("MacroAdsManager");
 		BuildChallengeSettings(Add<ChallengeLevelSettings>("ChallengeSettings").gameObject);

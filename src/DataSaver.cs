@@ -91,21 +91,12 @@ public class DataSaver : MonoBehaviour
             {
                 SaveData();
             }
+            energy.UpdateEnergyFromManager();
             _dataLoaded = true;
         }
         else if (instance != this)
         {
             Destroy(gameObject);
-        }
-    }
-
-    void Start()
-    {
-        // Here rather than in Awake: a heart that came back offline is saved and synced at once,
-        // which needs FacebookManager awake.
-        if (instance == this)
-        {
-            energy.UpdateEnergyFromManager();
         }
     }
 
