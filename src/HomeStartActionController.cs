@@ -133,7 +133,7 @@ public class HomeStartActionController : MonoBehaviour {
 		break;
 
 		case 4:
-			levelSystem.SendData (DataSaver.instance.passedLevelsStars[DataSaver.instance.currentStage].Count);
+			levelSystem.SendData (DataSaver.instance.passedLevelsStars[DataSaver.instance.currentStage].Count + 1);
 			break;
 		}
 

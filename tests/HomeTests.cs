@@ -53,7 +53,7 @@ public class HomeTests
 		Game.Cmd("click BotWindowClose");
 		Host.Run(1);
 		Assert.True(Active("LevelDetails"));
-		Assert.Equal("Level 4", Text("LevelNumber"));
+		Assert.Equal("Level 5", Text("LevelNumber"));
 	}
 
 	[Fact]

@@ -77,7 +77,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text = "";
+        public string text { get; set; } = "";
         internal override string Describe() { return "input: \"" + text + "\""; }
     }
 }
