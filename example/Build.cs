@@ -87,6 +87,17 @@ public static partial class Scenes
 		return b;
 	}
 
+	// The ball both level scenes kick: tagged Ball, with its Rigidbody and Collider.
+	static Shoot Ball(Vector3 position)
+	{
+		GameObject ball = Obj("Ball_AI");
+		ball.tag = "Ball";
+		ball.transform.position = position;
+		ball.AddComponent<Rigidbody>();
+		ball.AddComponent<Collider>();
+		return ball.AddComponent<Shoot>();
+	}
+
 	// Clips given as "name:length" in seconds.
 	public static Animation Clips(GameObject go, params string[] clips)
 	{

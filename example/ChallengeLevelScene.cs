@@ -11,12 +11,7 @@ public static partial class Scenes
 		camera.transform.position = new Vector3(0, 3, -20);
 		camera.gameObject.AddComponent<CameraManager>();
 
-		GameObject ball = Obj("Ball_AI");
-		ball.tag = "Ball";
-		ball.transform.position = new Vector3(0, 0.2f, -11);
-		ball.AddComponent<Rigidbody>();
-		ball.AddComponent<Collider>();
-		Shoot shoot = ball.AddComponent<Shoot>();
+		Shoot shoot = Ball(new Vector3(0, 0.2f, -11));
 		shoot.player = Obj("PlayerBeach").transform;
 		Add<Collider>("Goal").gameObject.AddComponent<GoalDetermine>();
 		Add<Collider>("Miss").gameObject.AddComponent<GoalDetermine>().missTrigger = true;
@@ -42,12 +37,12 @@ public static partial class Scenes
 		BuildTopBar(canvas);
 		ChallengeLevelUI ui = Add<ChallengeLevelUI>("ChallengeLevelManager", canvas);
 		ChallengeLevelManager manager = ui.gameObject.AddComponent<ChallengeLevelManager>();
-		manager.ball = ball.transform;
+		manager.ball = shoot.transform;
 		manager.barrier = barrier.transform;
 		manager.goalKeeper = keeper.transform;
 		manager.goalKeeperClone = keeperClone.transform;
-		manager.esfBall = Obj("EsfBall", ball.transform);
-		manager.hexBall = Obj("HexBall", ball.transform);
+		manager.esfBall = Obj("EsfBall", shoot.transform);
+		manager.hexBall = Obj("HexBall", shoot.transform);
 		Transform u = ui.transform;
 		ui.objectiveParent = Obj("Objectives", u).transform;
 		ui.objectivePrefab = Host.Prefab("ObjectiveRow").AddComponent<ChallengeObjectiveUI>();
@@ -77,7 +72,7 @@ public static partial class Scenes
 		ui.oneMoreShotTimer = timer;
 
 		ChallengeLevelDataSaver saver = Add<ChallengeLevelDataSaver>("ChallengeLevelDataSaver");
-		saver.ball = ball.transform;
+		saver.ball = shoot.transform;
 		saver.barrier = barrier.transform;
 
 		LevelLoader loader = Add<LevelLoader>("LoadingScreen");

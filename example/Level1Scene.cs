@@ -13,12 +13,7 @@ public static partial class Scenes
 		Camera gameCamera = camera.AddComponent<Camera>();
 		camera.AddComponent<CameraManager>();
 
-		GameObject ball = Obj("Ball_AI");
-		ball.tag = "Ball";
-		ball.transform.position = new Vector3(0, 0.11f, -20);
-		ball.AddComponent<Rigidbody>();
-		ball.AddComponent<Collider>();
-		Shoot shoot = ball.AddComponent<Shoot>();
+		Shoot shoot = Ball(new Vector3(0, 0.11f, -20));
 		GameObject player = Obj("PlayerBeach");
 		player.AddComponent<Animator>();
 		player.AddComponent<SlowMotionAnimations>();

@@ -6,15 +6,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
-
     public static class Application
     {
         public static string dataPath { get; internal set; } = ".";
         public static string persistentDataPath { get; internal set; } = ".";
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static string version { get { return "1.0"; } }
         public static readonly List<string> openedURLs = new List<string>();
 
         public static void OpenURL(string url)
@@ -22,8 +17,6 @@ namespace UnityEngine
             openedURLs.Add(url);
             Debug.Log("OpenURL: " + url);
         }
-
-        public static void Quit() { Host.quit = true; }
     }
 
     // Kept in a text file in persistentDataPath, written on every change.
@@ -76,8 +69,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out string v) ? v : defaultValue;
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Input
@@ -85,12 +76,9 @@ namespace UnityEngine
         internal static bool held;
         internal static int downFrame = -1, upFrame = -1;
         public static Vector3 mousePosition { get; internal set; }
-        public static int touchCount { get { return held ? 1 : 0; } }
 
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
-
-        internal static void EndFrame() { }
     }
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float at, repeat;
+            public float at;
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -234,7 +234,6 @@ namespace UnityEngine
                 c.waitFrame = Time.frameCount;
                 c.waitInEnd = endOfFrame;
                 if (y is WaitForSeconds) c.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
-                if (y is WaitForSecondsRealtime) c.waitUntil = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).seconds;
                 return;
             }
             Finish(c);
@@ -254,7 +253,6 @@ namespace UnityEngine
             if (w is WaitForEndOfFrame) return endOfFrame && (Time.frameCount > c.waitFrame || !c.waitInEnd);
             if (endOfFrame || Time.frameCount <= c.waitFrame) return false;
             if (w is WaitForSeconds) return Time.time >= c.waitUntil - 1e-4f;
-            if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= c.waitUntil - 1e-4f;
             if (w is Coroutine) return ((Coroutine)w).done;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
@@ -272,17 +270,9 @@ namespace UnityEngine
         }
 
         // ---- Invoke
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
+            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
         }
 
         static void RunInvokes()
@@ -291,8 +281,7 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
                 if (Time.time < i.at - 1e-4f) continue;
-                if (i.repeat > 0) i.at += i.repeat;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 Call(i.owner, i.method, null, out _);
             }
         }
@@ -493,7 +482,6 @@ namespace UnityEngine
             try { RunCoroutines(); }
             finally { endOfFrame = false; }
             RunDestroys();
-            Input.EndFrame();
         }
 
         // Frames keep pace with the clock while a web request is in flight, as on a device.

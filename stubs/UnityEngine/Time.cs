@@ -10,10 +10,7 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float time { get; internal set; }
         public static float deltaTime { get { return frame * timeScale; } }
-        public static float unscaledDeltaTime { get { return frame; } }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
