@@ -27,9 +27,13 @@ public class LevelSystem : MonoBehaviour {
 
 	public LevelDetails levelDetails;
 
+	// Past the map's last level there are no details to open.
 	public void SendData (int level) {
+		Level data = Resources.Load<Level> ("Levels/Level" + level);
+		if (data == null)
+			return;
 		DebugLevel debugLevel = GameObject.Find ("LevelData").GetComponent<DebugLevel> ();
-		debugLevel.debugLevelData = Resources.Load<Level> ("Levels/Level" + level);
+		debugLevel.debugLevelData = data;
 		debugLevel.GetDebugLevelData ().LevelInt = level;
 
 		levelDetails.gameObject.SetActive (true);
