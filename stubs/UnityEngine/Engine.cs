@@ -168,7 +168,7 @@ namespace UnityEngine
         }
 
         // SendMessage: every behaviour of the object; a handler that returns IEnumerator runs as a coroutine.
-        internal static bool Send(GameObject go, string name, object arg, bool any)
+        internal static bool Send(GameObject go, string name, object arg)
         {
             bool received = false;
             if (!go.activeInHierarchy) return false;
