@@ -32,6 +32,9 @@ public static partial class Scenes
 			net.netPosition = pos;
 			net.ghostColliders = new[] { Obj("Ghost", net.transform) };
 		}
+		// The kicked ball colliding with a post is a pole hit.
+		foreach (string post in new[] { "PostLeft", "PostRight", "Crossbar" })
+			Obj(post, goal.transform).AddComponent<Collider>().tag = "Post";
 		GameObject miss = Obj("Miss");
 		miss.AddComponent<Collider>();
 		miss.AddComponent<GoalDetermine>().missTrigger = true;

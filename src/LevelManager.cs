@@ -122,15 +122,18 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A goal adds a point; on a Diana level it adds the points of the ring it hit, if any.
+    /// A goal adds a point; on a Diana level the points of the ring it hit, on a Circles level the
+    /// rings it went through. On a Palo level only a shot that hit a post scores, goal or not.
     /// </summary>
     void ShootFinished(bool isGoal, Area area)
     {
         Debug.Log(isGoal ? "Goal: " + area : "Missed");
         DataSaver.instance.totalShoots++;
+        if (LevelGameMode == GameMode.Palo && Shoot.share.postHit)
+            totalGoals++;
         if (isGoal)
         {
-            totalGoals += LevelGameMode == GameMode.Diana ? targetPoints : 1;
+            totalGoals += GoalPoints();
             goalStreak++;
             DataSaver.instance.totalGoals++;
             if (area == Area.CornerLeft || area == Area.CornerRight)
@@ -149,6 +152,17 @@ public class LevelManager : MonoBehaviour
             currShoots--;
         UpdateBar();
         StartCoroutine(NextShoot());
+    }
+
+    int GoalPoints()
+    {
+        if (LevelGameMode == GameMode.Diana)
+            return targetPoints;
+        if (LevelGameMode == GameMode.Circles)
+            return circleScript.multiplicator;
+        if (LevelGameMode == GameMode.Palo)
+            return 0;
+        return 1;
     }
 
     IEnumerator NextShoot()

@@ -23,6 +23,7 @@ public class Shoot : MonoBehaviour
     public float _distanceMaxX = 4;
 
     public Transform player;
+    public bool postHit;
 
     Rigidbody rb;
     float ballHeight;
@@ -76,6 +77,19 @@ public class Shoot : MonoBehaviour
     {
         transform.position = new Vector3(x, ballHeight, z);
         rb.velocity = Vector3.zero;
+        postHit = false;
+    }
+
+    /// <summary>
+    /// A post the kicked ball hits counts in the statistics; on a Palo level it scores the shot.
+    /// </summary>
+    void OnCollisionEnter(Collision collision)
+    {
+        if (!touchEnabled && collision.gameObject.tag == "Post")
+        {
+            DataSaver.instance.poleHits++;
+            postHit = true;
+        }
     }
 
     public void SetPlayerPos()

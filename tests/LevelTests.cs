@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,17 +8,18 @@ using Xunit;
 
 public class LevelTests
 {
-	// Level 1 is the fresh save's tutorial; other levels start from Home's map after three passed levels.
-	static void Play(int level)
+	// Level 1 is the fresh save's tutorial; other levels start from Home's map after the passed
+	// levels' stars (three levels of three unless given).
+	static void Play(int level, params int[] passed)
 	{
 		Game.Start();
 		ChestRewardController.previousStars = ChestRewardController.currentStars = 0;
 		if (level > 1)
 		{
 			DataSaver save = DataSaver.instance;
-			save.passedLevelsStars[0] = new List<int> { 3, 3, 3 };
-			save.completedLevels = 3;
-			save.allStars = save.savedAllStars = 9;
+			save.passedLevelsStars[0] = passed.Length > 0 ? new List<int>(passed) : new List<int> { 3, 3, 3 };
+			save.completedLevels = save.passedLevelsStars[0].Count;
+			save.allStars = save.savedAllStars = save.passedLevelsStars[0].Sum();
 			save.SaveData();
 			Game.Cmd("scene Home");
 			Host.Run(2);
@@ -27,10 +29,13 @@ public class LevelTests
 		Host.Run(2);
 	}
 
-	// A swipe, then where the ball went: the goal mouth at (x, y), or the miss trigger.
-	static void Shot(string trigger, float x = 0, float y = 1)
+	// A swipe, then where the ball went: off a post when asked, then the goal mouth at (x, y), or the
+	// miss trigger.
+	static void Shot(string trigger, float x = 0, float y = 1, bool post = false)
 	{
 		Game.Cmd("swipe 540 300 600 1300");
+		if (post)
+			Game.Cmd("collide Ball_AI PostLeft");
 		Game.Cmd(string.Format(CultureInfo.InvariantCulture, "move Ball_AI {0} {1} 0", x, y));
 		Game.Cmd("hit Ball_AI " + trigger);
 		Host.Run(1.5f);
@@ -90,6 +95,10 @@ public class LevelTests
 		Host.Run(2);
 		Assert.False(Active("GoalKeeper"));
 		Assert.Equal(0, Host.Find("GoalSpotMode").transform.childCount);
+		Shot("Miss", post: true);
+		Shot("Goal");
+		Assert.Equal("1", Text("Points"));
+		Assert.Equal(1, DataSaver.instance.poleHits);
 
 		Game.Cmd("scene Home");
 		Host.Run(2);
@@ -109,9 +118,11 @@ public class LevelTests
 		Assert.Equal(speed / 2, ball.velocity);
 		Game.Cmd("hit Ball_AI Goal");
 		Host.Run(1.5f);
-		Assert.Equal("1", Text("Points"));
+		Assert.Equal("2", Text("Points"));
 		Assert.Equal(2, DataSaver.instance.currMissionCounter);
 		Assert.Equal(0, circleScript.multiplicator);
+		Shot("Goal");
+		Assert.Equal("2", Text("Points"));
 	}
 
 	[Fact]
@@ -181,9 +192,9 @@ public class LevelTests
 		Play(4);
 		float coins = DataSaver.instance.coins;
 		LevelManager.currShoots = 3;
-		Shot("Goal");
-		Shot("Goal");
-		Shot("Goal");
+		Shot("Goal", post: true);
+		Shot("Goal", post: true);
+		Shot("Goal", post: true);
 		Game.Cmd("click No");
 		Host.Run(12);
 		foreach (string s in new[] { "Star1", "Star2", "Star3" }) Assert.Equal("StarOn", Host.Find(s).GetComponent<Image>().sprite.name);
@@ -214,6 +225,23 @@ public class LevelTests
 		Assert.Equal(3, DataSaver.instance.hearts);
 		Assert.Equal("0", Text("Points"));
 		Assert.Equal(5, LevelManager.LevelInt);
+	}
+
+	[Fact]
+	public void OneStarPaysOutWithASingleLoadOfHomeAndReachesTheChest()
+	{
+		Play(3, 1, 1);
+		LevelManager.currShoots = 2;
+		Shot("Goal");
+		Shot("Goal");
+		Game.Cmd("click No");
+		Host.Run(12);
+		Host.Logs.Clear();
+		Game.Cmd("click Home");
+		Host.Run(15);
+		Assert.Single(Host.Logs, l => l.StartsWith("Firebase: screen Home"));
+		Assert.Equal(1, DataSaver.instance.equipments[0][8]);
+		Assert.StartsWith("3,0,0,0,0,0,0,0,1,", PlayerPrefs.GetString("equipments"));
 	}
 
 	[Fact]
