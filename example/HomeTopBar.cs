@@ -1,8 +1,6 @@
 // The top bar: hearts with their recharge time, coins, diamonds and super shots, the info panel,
 // the shop button's exclamation, the refill price and the next stage's star requirement.
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -46,14 +44,5 @@ public static partial class Scenes
 		stars.MyText = Text("StarsText", stars.transform);
 		stars.Lock = Image("Lock", nextStage.transform);
 		stars.MyButton = nextStage.gameObject;
-
-		// The scene asks the bar for the hearts and their clock once it has loaded.
-		UnityAction<Scene, LoadSceneMode> loaded = null;
-		loaded = (scene, mode) =>
-		{
-			SceneManager.sceneLoaded -= loaded;
-			bar.UpdateEnergy();
-		};
-		SceneManager.sceneLoaded += loaded;
 	}
 }

@@ -116,6 +116,17 @@ public class DataSaver : MonoBehaviour
         PlayerPrefs.Save();
     }
 
+    void OnApplicationPause(bool paused)
+    {
+        if (paused)
+            SaveData();
+    }
+
+    void OnApplicationQuit()
+    {
+        SaveData();
+    }
+
     void LoadData()
     {
         Dictionary<string, string> saved = new Dictionary<string, string>();

@@ -77,7 +77,7 @@ public class HomeStartActionController : MonoBehaviour {
                 tutDesactivate.SetActive(false);
                 tutBlocker.SetActive (true);
 			}else if(a == 2){
-				levelSystem.SendData (2);
+				levelSystem.SendData (3);
 				if(!NewTutorial){
 	                tutDesactivate.SetActive(false);
 	                tutBlocker.SetActive (true);

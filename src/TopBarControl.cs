@@ -64,6 +64,7 @@ public class TopBarControl : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        UpdateEnergy();
     }
 
     void LoadBanner()

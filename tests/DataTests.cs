@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,6 +21,14 @@ public class DataTests
 		Saver.passedLevelsStars[0].AddRange(new[] { 3, 2, 3 });
 		Saver.SaveData();
 		Game.Restart();
+	}
+
+	// The recharge clock on the top bar, in seconds.
+	static int Clock()
+	{
+		Match time = Regex.Match(Shown("TopBar/Lives/RechargeTime"), "^([0-9]+):([0-5][0-9])$");
+		Assert.True(time.Success);
+		return int.Parse(time.Groups[1].Value) * 60 + int.Parse(time.Groups[2].Value);
 	}
 
 	static EnergyManager Energy(int hearts, int secondsAgo)
@@ -72,9 +81,11 @@ public class DataTests
 		Game.Restart();
 		Assert.Equal(4, Saver.hearts);
 		Assert.Equal("4", Shown("TopBar/Lives/LivesText"));
-		Match time = Regex.Match(Shown("TopBar/Lives/RechargeTime"), "^([0-9]+):([0-5][0-9])$");
-		Assert.True(time.Success);
-		Assert.InRange(int.Parse(time.Groups[1].Value) * 60 + int.Parse(time.Groups[2].Value), 590, 600);
+		int clock = Clock();
+		Assert.InRange(clock, 590, 600);
+		Thread.Sleep(1100);
+		Host.Run(1);
+		Assert.InRange(Clock(), clock - 3, clock - 1);
 
 		Saver.hearts = 0;
 		Saver.energy.SetEnergy((int)Saver.hearts, (int)Saver.maxHearts);

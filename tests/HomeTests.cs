@@ -57,6 +57,14 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void TutorialAfterTwoLevelsOpensLevel3()
+	{
+		Home(s => s.passedLevelsStars[0] = new List<int> { 3, 3 });
+		Host.Run(2);
+		Assert.Equal("Level 3", Text("LevelNumber"));
+	}
+
+	[Fact]
 	public void ChestUnlocksItsItemAtTheThresholdAndCarriesTheRestOver()
 	{
 		Home(s =>
@@ -266,9 +274,10 @@ public class HomeTests
 		Assert.Equal(diamonds + 5, DataSaver.instance.diamonds);
 		Assert.Equal(coins + 250 + "", PlayerPrefs.GetString("coins"));
 		Assert.False(Active("RewardWindow"));
-		Game.Cmd("scene Home");
+		Game.Restart();
 		Host.Run(1);
 		Assert.False(Active("Gift"));
+		Assert.Equal(diamonds + 5 + "", Text("DiamondsText"));
 	}
 
 	[Fact]
