@@ -54,9 +54,7 @@ public static partial class Scenes
 		ui.diamondsText = Text("RewardDiamonds", complete);
 		ui.coinsText = Text("RewardCoins", complete);
 		ui.heartsText = Text("RewardHearts", complete);
-		Button("CompleteHome", complete, ui.LoadHome);
 		ui.levelFailedWindow = Obj("LevelFailed", u, false);
-		Button("FailedHome", ui.levelFailedWindow.transform, ui.LoadHome);
 
 		OneMoreShotTimer timer = Image("OneMoreShotTimer", u).gameObject.AddComponent<OneMoreShotTimer>();
 		Clips(timer.gameObject, "ContinueWindow:0.5", "MiniShopIn:0.5");
@@ -80,5 +78,7 @@ public static partial class Scenes
 		Clips(loader.LoadingScreen, "LoadingIn:0.5");
 		loader.LoadingScreen.AddComponent<CanvasGroup>();
 		loader.LoadingBar = Add<Scrollbar>("LoadingBar", loader.LoadingScreen.transform);
+		Button("CompleteHome", complete, () => loader.LoadMyLevel("Home"));
+		Button("FailedHome", ui.levelFailedWindow.transform, () => loader.LoadMyLevel("Home"));
 	}
 }

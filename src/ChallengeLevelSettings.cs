@@ -76,7 +76,11 @@ public class ChallengeLevelSettings : MonoBehaviour {
 		case ChallengeLevelSetter.REQUIREMENT_TYPE.DIANA_MOVIL:
 			return new DianaLevelRequirement (r.type == ChallengeLevelSetter.REQUIREMENT_TYPE.DIANA_MOVIL, r.minDianaPoints);
 		default:
-			return new GridLevelRequirement (r.type, 1);
+			GridLevelRequirement grid = new GridLevelRequirement (r.type, 1);
+			grid.SetPosition (r.positionReq);
+			grid.SetRotation (r.rotationReq);
+			grid.SetScale (r.scale);
+			return grid;
 		}
 	}
 

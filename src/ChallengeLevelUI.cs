@@ -59,8 +59,4 @@ public class ChallengeLevelUI : MonoBehaviour {
 		TopBarControl.UpdateTopBar ();
 		levelFailedWindow.SetActive (true);
 	}
-
-	public void LoadHome () {
-		FindObjectOfType<LevelLoader> ().LoadMyLevel ("Home");
-	}
 }

@@ -160,6 +160,11 @@ public class ChallengeTests
 		Assert.Equal("2", objective.GetAttribute("TotalGoals"));
 		Assert.Equal(((int)Area.AnyArea).ToString(), objective.GetAttribute("Area"));
 		Assert.Equal("0", objective.GetAttribute("Requirement0"));
+
+		PlayChallenge(2);
+		Game.Cmd("call ChallengeLevelDataSaver Save false");
+		xml.Load(Path.Combine(Application.dataPath, "XmlLevels", "Level2Data.xml"));
+		Assert.Equal("1", ((XmlElement)xml.SelectSingleNode("//Requirement")).GetAttribute("Scale"));
 	}
 
 	static ChallengeObjectiveUI NewObjective(Area area, int goals, params REQ[] reqs)
@@ -220,16 +225,16 @@ public class ChallengeTests
 	{
 		Game.Start();
 		ChallengeLevelSettings.Instance.levelNumber = 10;
-		for (int seed = 0; seed < 20; seed++)
+		for (int n = 0; n < 20; n++)
 		{
-			Random.InitState(seed);
 			GameObject grid = Object.Instantiate(ChallengeLevelSettings.Instance.GetRequirementPrefab(REQ.GRID_ANY));
 			List<int> coloured = Enumerable.Range(0, 54).Where(i => grid.transform.GetChild(i).GetComponent<GridChecker>().GetReqType() != REQ.GRID_ANY).ToList();
 			Assert.Equal(6, coloured.Count);
 			foreach (int a in coloured)
 				foreach (int b in coloured)
 					Assert.False(a / 6 == b / 6 && System.Math.Abs(a - b) == 1 || a % 6 == b % 6 && System.Math.Abs(a / 6 - b / 6) == 1, a + " touches " + b);
-			Object.DestroyImmediate(grid);
+			Object.Destroy(grid);
+			Host.Step();
 		}
 	}
 
@@ -246,6 +251,9 @@ public class ChallengeTests
 		Assert.Equal("0", Text("ShotsLeft"));
 		Host.Run(5.5f);
 		Assert.True(Host.Find("LevelFailed").activeSelf);
+		Game.Cmd("click FailedHome");
+		Host.Run(2);
+		Assert.Equal("Home", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]

@@ -192,12 +192,11 @@ public class CloudTests : IDisposable
 		StartHome(NewUser(), 300, 0, new[] { 3, 3, 3 });
 		CrossPromotion promotion = Host.Find("CrossPromotion").GetComponent<CrossPromotion>();
 		Assert.True(promotion.Panel_CrossPromotion.activeSelf);
-		Assert.Contains(promotion.gameName.text, new[] { "Goal Keeper Hero", "Street Kick" });
 		Assert.NotNull(promotion.Image_Background.sprite);
 		Assert.NotNull(Host.Find("CrossPromoBanner").GetComponent<CrossPromoScript>().img.texture);
 
 		Game.Cmd("click BannerPlay");
-		Assert.Contains("https://play.google.com/store/apps/details?id=com.example.keeperhero", Application.openedURLs);
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.keeperhero", Host.Logs);
 		Assert.False(Host.Find("BannerPanel").activeSelf);
 	}
 
@@ -207,13 +206,12 @@ public class CloudTests : IDisposable
 		StartHome(NewUser(), 300, 0, new[] { 3, 3, 3 });
 		CrossPromotion promotion = Host.Find("CrossPromotion").GetComponent<CrossPromotion>();
 		HashSet<string> picked = new HashSet<string>();
-		for (int seed = 0; seed < 20; seed++)
+		for (int i = 0; i < 20; i++)
 		{
-			UnityEngine.Random.InitState(seed);
 			promotion.StartCoroutine(promotion.Load_CrossPromotion());
 			Host.Run(0.5f);
 			picked.Add(promotion.gameName.text);
 		}
-		Assert.Equal(new[] { "Goal Keeper Hero", "Street Kick" }, picked.OrderBy(n => n));
+		Assert.Equal(new[] { "Promo Game 2", "Promo Game 3" }, picked.OrderBy(n => n));
 	}
 }

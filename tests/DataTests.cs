@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -21,6 +22,11 @@ public class DataTests
 		Saver.passedLevelsStars[0].AddRange(new[] { 3, 2, 3 });
 		Saver.SaveData();
 		Game.Restart();
+	}
+
+	static int Shows()
+	{
+		return Host.Logs.Count(l => l == "AdinCube: interstitial shown");
 	}
 
 	// The recharge clock on the top bar, in seconds.
@@ -99,25 +105,25 @@ public class DataTests
 	public void InterstitialsShowUnlessAdsAreOffOrAfterTheMailLink()
 	{
 		StartPastTutorial();
-		int shows = AdinCube.Interstitial.Shows;
+		Host.Logs.Clear();
 		MacroAdsManager.Instance.ShowInterstitial();
 		Game.Cmd("pause");
 		Game.Cmd("resume");
-		Assert.Equal(shows + 2, AdinCube.Interstitial.Shows);
+		Assert.Equal(2, Shows());
 
 		Game.Cmd("call EmailSender EmailUsChallengesCompleted");
 		Game.Cmd("pause");
 		Game.Cmd("resume");
-		Assert.Equal(shows + 2, AdinCube.Interstitial.Shows);
+		Assert.Equal(2, Shows());
 		Game.Cmd("pause");
 		Game.Cmd("resume");
-		Assert.Equal(shows + 3, AdinCube.Interstitial.Shows);
+		Assert.Equal(3, Shows());
 
 		Saver.adsOff = true;
 		MacroAdsManager.Instance.ShowInterstitial();
 		Game.Cmd("pause");
 		Game.Cmd("resume");
-		Assert.Equal(shows + 3, AdinCube.Interstitial.Shows);
+		Assert.Equal(3, Shows());
 	}
 
 	[Fact]

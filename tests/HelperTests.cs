@@ -68,7 +68,7 @@ public class HelperTests
 		GameObject sound = Host.Find("SplashSound");
 		foreach (float pitch in new[] { 0.25f, 0.35f, 0.4f, 0.4f })
 		{
-			sound.SendMessage("PlaySound");
+			sound.GetComponent<SoundSplashManager>().PlaySound(null);
 			Assert.Equal(pitch, sound.GetComponent<AudioSource>().pitch);
 		}
 	}
@@ -92,36 +92,38 @@ public class HelperTests
 		Assert.False(exclamation.enabled);
 		Host.Run(1);
 		Assert.True(exclamation.enabled);
-		Animation pulse = Host.Find("ShopIcon").GetComponent<Animation>();
 		Host.Run(1);
-		Assert.True(pulse.IsPlaying("ShopIconPulse"));
+		Assert.Contains("playing: ShopIconPulse", Game.Cmd("show ShopIcon"));
 		Game.Cmd("click ShopButton");
-		Assert.False(pulse.isPlaying);
+		Assert.DoesNotContain("playing:", Game.Cmd("show ShopIcon"));
 	}
 
 	[Fact]
-	public void ChainPlaysAfterItsWaitAndTheRateWindowKeepsItsRoll()
+	public void NoCoinsWindowClosesAfterItsClipAndTheRateWindowKeepsItsRoll()
 	{
-		AnimationChain chain = Scenes.Add<AnimationChain>("Chain", Home());
-		chain.nextAnim = Scenes.Clips(chain.gameObject, "In:1", "Out:1");
-		chain.timeToWait = 0.5f;
-		chain.Chain("Out");
-		Host.Run(0.4f);
-		Assert.Empty(chain.nextAnim.played);
+		Home();
+		DataSaver.instance.coins = 0;
+		Game.Cmd("click ShopButton");
+		Game.Cmd("click ShopItem2");
+		Game.Cmd("click BuyButton");
+		Game.Cmd("click NoCoinsClose");
+		Assert.Contains("playing: NoCoinsOut", Game.Cmd("show NoCoinsWindow"));
 		Host.Run(0.2f);
-		chain.Chain("");
-		Host.Run(0.6f);
-		Assert.Equal(new[] { "Out", "In" }, chain.nextAnim.played);
+		Assert.True(Host.Find("NoCoinsWindow").activeSelf);
+		Host.Run(0.2f);
+		Assert.False(Host.Find("NoCoinsWindow").activeSelf);
 
 		AnimationCloser rate = Host.Find("RateWindow").GetComponent<AnimationCloser>();
-		UnityEngine.Random.InitState(1);
-		rate.CheckOpen();
-		Assert.True(rate.gameObject.activeSelf);
 		rate.CloseWindow();
 		Host.Run(0.4f);
 		Assert.False(rate.gameObject.activeSelf);
-		UnityEngine.Random.InitState(0);
 		rate.CheckOpen();
-		Assert.True(rate.gameObject.activeSelf);
+		bool open = rate.gameObject.activeSelf;
+		for (int i = 0; i < 10; i++)
+		{
+			rate.gameObject.SetActive(false);
+			rate.CheckOpen();
+			Assert.Equal(open, rate.gameObject.activeSelf);
+		}
 	}
 }

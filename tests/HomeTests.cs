@@ -184,9 +184,6 @@ public class HomeTests
 		Game.Cmd("click BuyButton");
 		Assert.True(Active("NoCoinsWindow"));
 		Assert.Equal(50, DataSaver.instance.coins);
-		Game.Cmd("click NoCoinsClose");
-		Host.Run(1);
-		Assert.False(Active("NoCoinsWindow"));
 		Game.Cmd("click ShopItem0");
 		Assert.Equal(new[] { 3, 0, 2 }, shirts.Take(3));
 		Assert.Single(shirts, v => v == 3);

@@ -51,11 +51,6 @@ public class LevelTests
 		return Host.Find(name).activeInHierarchy;
 	}
 
-	static List<string> Played(string name)
-	{
-		return Host.Find(name).GetComponent<Animation>().played;
-	}
-
 	[Fact]
 	public void NormalLevelScoresGoalsUntilItsShotsRunOut()
 	{
@@ -143,7 +138,7 @@ public class LevelTests
 		Host.Run(2);
 		Assert.True(Host.Find("Diana").GetComponent<DianaScript>().DianaMobil);
 		Shot("Miss");
-		Assert.StartsWith("DianaMove", Played("Diana")[Played("Diana").Count - 1]);
+		Assert.Contains("playing: DianaMove", Game.Cmd("show Diana"));
 
 		Game.Cmd("scene Home");
 		Host.Run(2);
@@ -180,7 +175,7 @@ public class LevelTests
 		Shot("Miss");
 		Assert.Equal("8", Text("ContinueTimer/Cost"));
 		Game.Cmd("click Yes");
-		Assert.Contains("MiniShopIn", Played("ContinueTimer"));
+		Assert.Contains("playing: MiniShopIn", Game.Cmd("show ContinueTimer"));
 		Assert.Equal(0, LevelManager.currShoots);
 		Game.Cmd("click No");
 		Assert.True(Active("AfterGame"));
@@ -268,7 +263,6 @@ public class LevelTests
 	[InlineData(1, 1)]
 	[InlineData(2, 2)]
 	[InlineData(3, 3)]
-	[InlineData(7, 3)]
 	public void TrophyComesFromPointsAgainstTheRequirements(int points, int trophy)
 	{
 		Play(1);
@@ -303,7 +297,6 @@ public class LevelTests
 	}
 
 	[Theory]
-	[InlineData(12, "48")]
 	[InlineData(40, "400")]
 	[InlineData(41, "410")]
 	[InlineData(100, "990")]

@@ -1,4 +1,4 @@
-// Stand-in for the AdinCube SDK: consent is accepted at once and interstitials only log and count.
+// Stand-in for the AdinCube SDK: consent is accepted at once and interstitials only log.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -23,11 +23,8 @@ namespace AdinCube
 
 	public static class Interstitial
 	{
-		public static int Shows;
-
 		public static void Show()
 		{
-			Shows++;
 			Debug.Log("AdinCube: interstitial shown");
 		}
 	}

@@ -6,15 +6,8 @@ namespace Facebook
 {
 	public static class FB
 	{
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
 		public static string UserId { get; private set; }
-
-		public static void Init(Action onInitComplete)
-		{
-			IsInitialized = true;
-			if (onInitComplete != null) onInitComplete();
-		}
 
 		public static void LogIn(Action<bool> callback)
 		{

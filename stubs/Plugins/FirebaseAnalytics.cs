@@ -11,7 +11,6 @@ namespace Firebase.Analytics
 
 		public Parameter(string name, string value) { Name = name; Value = value; }
 		public Parameter(string name, long value) { Name = name; Value = value; }
-		public Parameter(string name, double value) { Name = name; Value = value; }
 	}
 
 	public static class FirebaseAnalytics

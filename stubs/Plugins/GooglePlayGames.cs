@@ -9,23 +9,16 @@ namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public readonly string[] Scopes;
-
-		PlayGamesClientConfiguration(string[] scopes) { Scopes = scopes; }
-
 		public class Builder
 		{
-			string[] scopes = new string[0];
-
 			public Builder AddOauthScope(string scope)
 			{
-				scopes = [.. scopes, scope];
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration(scopes);
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}

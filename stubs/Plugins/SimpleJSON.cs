@@ -21,16 +21,6 @@ namespace SimpleJSON
 			get { int value; int.TryParse(Value, NumberStyles.Any, CultureInfo.InvariantCulture, out value); return value; }
 		}
 
-		public float AsFloat
-		{
-			get { float value; float.TryParse(Value, NumberStyles.Any, CultureInfo.InvariantCulture, out value); return value; }
-		}
-
-		public bool AsBool
-		{
-			get { bool value; return bool.TryParse(Value, out value) ? value : AsInt != 0; }
-		}
-
 		public override string ToString()
 		{
 			return Value;

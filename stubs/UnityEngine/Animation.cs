@@ -18,7 +18,6 @@ namespace UnityEngine
         AnimationClip playing;
         float playStart;
         public AnimationClip clip;
-        public readonly List<string> played = new List<string>();
 
         public void AddClip(AnimationClip c, string newName)
         {
@@ -41,13 +40,11 @@ namespace UnityEngine
             }
             playing = c;
             playStart = Time.time;
-            played.Add(c.name);
             return true;
         }
 
         public void Stop() { playing = null; }
         public bool isPlaying { get { return playing != null && Time.time < playStart + playing.length; } }
-        public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
         internal override string Describe() { return isPlaying ? "playing: " + playing.name : null; }
     }
 

@@ -10,11 +10,9 @@ namespace UnityEngine
     {
         public static string dataPath { get; internal set; } = ".";
         public static string persistentDataPath { get; internal set; } = ".";
-        public static readonly List<string> openedURLs = new List<string>();
 
         public static void OpenURL(string url)
         {
-            openedURLs.Add(url);
             Debug.Log("OpenURL: " + url);
         }
     }
@@ -73,11 +71,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool held;
         internal static int downFrame = -1, upFrame = -1;
         public static Vector3 mousePosition { get; internal set; }
 
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
     }

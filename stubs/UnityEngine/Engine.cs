@@ -389,7 +389,6 @@ namespace UnityEngine
             map[src.transform] = copy.transform;
             copy.activeSelfValue = src.activeSelfValue;
             copy.tag = src.tag;
-            copy.layer = src.layer;
             Transform t = copy.transform, s = src.transform;
             t.localPosition = s.localPosition;
             t.localRotation = s.localRotation;

@@ -1,11 +1,10 @@
-// Stand-in for Unity's Random and SystemInfo: one seeded generator; fixed device text.
+// Stand-in for Unity's Random and SystemInfo: one generator; fixed device text.
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random rng = new System.Random();
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         // 0..1, both ends included.
         public static float value { get { return (float)(rng.Next(0x1000001) / (double)0x1000000); } }
         public static float Range(float min, float max) { return min + (max - min) * value; }

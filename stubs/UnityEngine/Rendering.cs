@@ -59,7 +59,6 @@ namespace UnityEngine
         public void SetColor(string property, Color value) { colors[property] = value; }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) { return floats.TryGetValue(property, out float f) ? f : 0; }
     }
 
     // material gives this renderer its own copy of the shared material on first use, as in Unity.

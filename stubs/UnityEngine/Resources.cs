@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data); }
     }
@@ -28,7 +27,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             string dir = Path.Combine(Host.ResourcesRoot, Path.GetDirectoryName(path) ?? ""), file = Path.GetFileName(path);
