@@ -53,7 +53,11 @@ public class CrossPromoScript : MonoBehaviour
     IEnumerator LoadText()
     {
         yield return null;
+#if UNITY_IOS
+        WWW textLink = new WWW(linkUrliOS);
+#else
         WWW textLink = new WWW(linkUrlAndroid);
+#endif
         yield return textLink;
         gameLink = textLink.text;
     }

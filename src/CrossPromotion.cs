@@ -102,7 +102,7 @@ public class CrossPromotion : MonoBehaviour
 
             do
             {
-                percentageQty = game.percentage;
+                percentageQty = games.games[games.games.Length - 1].percentage;
                 crossPromotion_Database.percentage = percentageQty;
                 // Range on ints excludes the top bound, so randomPQ is 0 to 99; a percentage of 30
                 // picks the newest game 30 times in 100.
@@ -124,7 +124,7 @@ public class CrossPromotion : MonoBehaviour
                     int _random = UnityEngine.Random.Range(0, games.games.Length - 1);
                     game = games.games[_random];
                 }
-            } while (crossPromotion_Database.gameID == game.id);
+            } while (crossPromotion_Database.gameID == game.id && games.games.Length > 1);
 
             return game;
         }

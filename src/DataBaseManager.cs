@@ -16,12 +16,6 @@ public class DataBaseManager : MonoBehaviour {
     [Header("Data Base Info")]
     [Tooltip("Web page where the PHPs are hosted in")]
     public string server_url = "localhost/pennyfootball/";
-    [Tooltip("Data base location, name and credentials to access it")]
-    [Space]
-    public string db_host;
-    public string db_user;
-    public string db_password;
-    public string db_name;
     [SerializeField]
     [Tooltip("Folder where the PHPs are located, if different than main folder.")]
     string folder = "sgworldcup/";
@@ -36,6 +30,8 @@ public class DataBaseManager : MonoBehaviour {
     float _lastRequestTime;
     float _timeLimit;
     bool _timeOut;
+    WWW _lastRequest;
+    bool _answerFailed;
     bool _pendingOp;
 
     public enum TypeOfRequest
@@ -126,10 +122,6 @@ public class DataBaseManager : MonoBehaviour {
     public void CreateUser()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("fb_id", FacebookManager.Instance.GetFBId());
         WWW www = new WWW(server_url + folder + "InsertUserID.php", wwwform);
         currentRequest = TypeOfRequest.SET_ID;
@@ -140,10 +132,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUser()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("fb_id", FacebookManager.Instance.GetFBId());
         WWW www = new WWW(server_url + folder + "GetUserID.php", wwwform);
         currentRequest = TypeOfRequest.GET_ID;
@@ -154,10 +142,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserData()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("coins", (int)DataSaver.instance.coins);
         wwwform.AddField("diamonds", (int)DataSaver.instance.diamonds);
@@ -176,10 +160,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserEquipment()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("data", DataSaver.instance.GetEquipmentData());
         WWW www = new WWW(server_url + folder + "InsertUserEquipment.php", wwwform);
@@ -190,10 +170,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         if(currentSavedWorld == -1)
             currentSavedWorld = 0;
@@ -210,10 +186,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserMission()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("currentMission", DataSaver.instance.currMission);
         wwwform.AddField("currentCounter", DataSaver.instance.currMissionCounter);
@@ -225,10 +197,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserSkill()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("skillLevel", DataSaver.instance.skillLevel);
         WWW www = new WWW(server_url + folder + "InsertUserSkill.php", wwwform);
@@ -239,10 +207,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserStats()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
 
         wwwform.AddField("totalShoots", DataSaver.instance.totalShoots);
@@ -260,10 +224,6 @@ public class DataBaseManager : MonoBehaviour {
     void CreateUserMaxProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("maxWorld", DataSaver.instance.GetMaxWorld());
         wwwform.AddField("maxLevel", DataSaver.instance.GetMaxLevel());
@@ -276,10 +236,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUserData()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetUserData.php", wwwform);
         currentRequest = TypeOfRequest.GET_USERDATA;
@@ -289,10 +245,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUserEquipment()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetUserEquipment.php", wwwform);
         currentRequest = TypeOfRequest.GET_EQUIPMENT;
@@ -302,10 +254,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUserLevels()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         if (currentSavedWorld == -1)
             currentSavedWorld = 0;
@@ -320,10 +268,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetMaxProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetMaxProgress.php", wwwform);
         currentRequest = TypeOfRequest.GET_MAXPROGRESS;
@@ -333,10 +277,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUserMission()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetUserMissions.php", wwwform);
         currentRequest = TypeOfRequest.GET_MISSION;
@@ -346,10 +286,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUserSkill()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetUserSkill.php", wwwform);
         currentRequest = TypeOfRequest.GET_SKILL;
@@ -359,10 +295,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUserStats()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetUserStats.php", wwwform);
         currentRequest = TypeOfRequest.GET_STATS;
@@ -376,10 +308,6 @@ public class DataBaseManager : MonoBehaviour {
             _fullForwardUpdate = fullUpdate;
 
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("coins", (int)DataSaver.instance.coins);
         wwwform.AddField("diamonds", (int)DataSaver.instance.diamonds);
@@ -398,10 +326,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserMissions()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         Debug.Log(DataSaver.instance.currMission + "," + DataSaver.instance.currMissionCounter);
         wwwform.AddField("currentMission", DataSaver.instance.currMission);
@@ -414,10 +338,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserLevels()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         if (currentSavedWorld == -1)
             currentSavedWorld = 0;
@@ -442,10 +362,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserEquipment()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("data", DataSaver.instance.GetEquipmentData());
         WWW www = new WWW(server_url + folder + "UpdateUserEquipment.php", wwwform);
@@ -457,10 +373,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserSkill()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("skillLevel", DataSaver.instance.skillLevel);
         WWW www = new WWW(server_url + folder + "UpdateUserSkill.php", wwwform);
@@ -471,10 +383,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserStats()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("totalShoots", DataSaver.instance.totalShoots);
         wwwform.AddField("totalGoals", DataSaver.instance.totalGoals);
@@ -491,10 +399,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateMaxProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("maxWorld", DataSaver.instance.GetMaxWorld());
         wwwform.AddField("maxLevel", DataSaver.instance.GetMaxLevel());
@@ -506,10 +410,6 @@ public class DataBaseManager : MonoBehaviour {
     public void TestConnection()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         WWW www = new WWW(server_url + "TestConnection.php", wwwform);
         currentRequest = TypeOfRequest.TEST;
         StartCoroutine(WaitForDBAnswer(www));
@@ -518,10 +418,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetChallengeProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         WWW www = new WWW(server_url + folder + "GetChallengesProgress.php", wwwform);
         currentRequest = TypeOfRequest.GET_CHALLENGE;
@@ -531,10 +427,6 @@ public class DataBaseManager : MonoBehaviour {
     public void SetChallengeProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("progress", DataSaver.instance.challengeProgress);
         WWW www = new WWW(server_url + folder + "InsertChallengesProgress.php", wwwform);
@@ -545,10 +437,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateChallengeProgress()
     {
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", db_host);
-        wwwform.AddField("db_username", db_user);
-        wwwform.AddField("db_password", db_password);
-        wwwform.AddField("db_name", db_name);
         wwwform.AddField("id", FacebookManager.Instance.GetUserId());
         wwwform.AddField("progress", DataSaver.instance.challengeProgress);
         WWW www = new WWW(server_url + folder + "UpdateChallengesProgress.php", wwwform);
@@ -569,9 +457,10 @@ public class DataBaseManager : MonoBehaviour {
         _lastRequestTime = Time.time;
         _timeOut = false;
         _pendingOp = true;
+        _lastRequest = request;
         yield return request;
 
-        if(!_timeOut)
+        if(!_timeOut && request == _lastRequest)
         {
             if (request.error == null)
             {
@@ -591,6 +480,7 @@ public class DataBaseManager : MonoBehaviour {
     {
         int userID;
         TypeOfRequest _localRequest = currentRequest;
+        _answerFailed = false;
         switch(currentRequest)
         {
             case TypeOfRequest.GET_ID:
@@ -606,6 +496,7 @@ public class DataBaseManager : MonoBehaviour {
                 else
                 {
                     Debug.Log("Couldn't parse db answer into proper int");
+                    _answerFailed = true;
                     if (onDBEvent != null)
                         onDBEvent.Invoke(currentRequest, false);
                 } 
@@ -620,6 +511,7 @@ public class DataBaseManager : MonoBehaviour {
                 else
                 {
                     Debug.Log("ID parsed not gud");
+                    _answerFailed = true;
                     if (onDBEvent != null)
                         onDBEvent.Invoke(currentRequest, false);
                     GetUser();
@@ -675,6 +567,7 @@ public class DataBaseManager : MonoBehaviour {
                     else
                     {
                         Debug.Log("Couldn't parse user skill.");
+                        _answerFailed = true;
                         if (onDBEvent != null)
                             onDBEvent.Invoke(TypeOfRequest.GET_SKILL, false);
                     }
@@ -793,6 +686,7 @@ public class DataBaseManager : MonoBehaviour {
                 else
                 {
                     Debug.Log("Couldn't parse db answer into proper int");
+                    _answerFailed = true;
                     if (onDBEvent != null)
                         onDBEvent.Invoke(currentRequest, false);
                 }
@@ -805,13 +699,14 @@ public class DataBaseManager : MonoBehaviour {
                 break;
                
         }
-        if (onDBEvent != null)
+        if (onDBEvent != null && !_answerFailed)
             onDBEvent.Invoke(_localRequest, true);
     }
 
     void SendFailOperation(string text)
     {
         TypeOfRequest _localRequest = currentRequest;
+        _answerFailed = true;
         switch (currentRequest)
         {
             case TypeOfRequest.GET_ID:

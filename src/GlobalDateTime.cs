@@ -32,12 +32,13 @@ public static class GlobalDateTime {
 			// -1 means not fetched yet; after one good query, later calls add elapsed real time
 			// instead of querying again.
 			if ( _onlineTime == -1 ) {
+				Socket socket = null;
 				try {
 					byte[] ntpData = new byte[48];
 					//LeapIndicator = 0 , Version number = 3, Mode = 3.
 					ntpData[0] = 0x1B;
 					IPAddress[] addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
-					Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+					socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 					socket.Connect(new IPEndPoint(addresses[0], 123));
 					socket.ReceiveTimeout = 1000;
 					socket.Send(ntpData);
@@ -54,6 +55,8 @@ public static class GlobalDateTime {
 					_onlineTime = (double)( intPart * 1000 + ( fractPart * 1000 ) / 0x100000000L ) / (double)milisecondInASecond;
 					return _onlineTime;
 				} catch ( Exception exception ) {
+					if ( socket != null )
+						socket.Close();
 					_canPoolOnlineTime = false;
 					Debug.Log("Could not get NTP time");
 					Debug.Log(exception);

@@ -5,8 +5,7 @@ using UnityEngine.SceneManagement;
 using AdinCube;
 
 /// <summary>
-/// Waits TimeToWait seconds, then asks for consent. LoadScene also runs from OnEnable, which comes
-/// before Start.
+/// Waits TimeToWait seconds, then asks for consent; its answer loads MainScene.
 /// </summary>
 public class MidevanSpalshSceneLoader : MonoBehaviour
 {
@@ -16,7 +15,6 @@ public class MidevanSpalshSceneLoader : MonoBehaviour
 
 	void OnEnable()
 	{
-		LoadScene();
 	}
 
     void OnDisable()

@@ -91,7 +91,7 @@ public class CloudTests : IDisposable
 		List<string> events = Record();
 		Game.Cmd("click FBLoginButton");
 		Host.Run(2);
-		Assert.Equal(new[] { "GET_ID", "GET_USERDATA", "GET_EQUIPMENT", "GET_LEVELS", "GET_LEVELS", "GET_LEVELS failed", "GET_LEVELS",
+		Assert.Equal(new[] { "GET_ID", "GET_USERDATA", "GET_EQUIPMENT", "GET_LEVELS", "GET_LEVELS", "GET_LEVELS failed",
 			"GET_MISSION", "GET_SKILL", "GET_STATS", "GET_MAXPROGRESS" }, events);
 		Assert.Equal(900, DataSaver.instance.coins);
 		Assert.Equal(new[] { 2 }, DataSaver.instance.passedLevelsStars[1]);
@@ -130,6 +130,44 @@ public class CloudTests : IDisposable
 		}
 	}
 
+	// A reply that comes after its request timed out is dropped, not taken for the next request's;
+	// requests carry no database credentials.
+	[Fact]
+	public void ALateReplyIsNotTakenForTheNextRequest()
+	{
+		TcpListener slow = new TcpListener(System.Net.IPAddress.Loopback, 0);
+		slow.Start();
+		try
+		{
+			StartHome(NewUser(), 300, 0, new[] { 3, 3, 3 });
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((System.Net.IPEndPoint)slow.LocalEndpoint).Port + "/");
+			List<string> events = Record();
+			DataBaseManager.Instance.UpdateChallengeProgress();
+			using (TcpClient first = slow.AcceptTcpClient())
+			{
+				System.IO.StreamReader request = new System.IO.StreamReader(first.GetStream());
+				string line, length = "0";
+				while ((line = request.ReadLine()) != "")
+					if (line.StartsWith("Content-Length:")) length = line.Substring(15).Trim();
+				char[] body = new char[int.Parse(length)];
+				request.ReadBlock(body, 0, body.Length);
+				Assert.DoesNotContain("db_", new string(body));
+				Host.Run(11);
+				DataBaseManager.Instance.GetChallengeProgress();
+				Host.Run(0.5f);
+				byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nOK");
+				first.GetStream().Write(reply, 0, reply.Length);
+			}
+			Host.Run(1);
+			Assert.Empty(events);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("http_proxy", Scenes.ServerUrl);
+			slow.Stop();
+		}
+	}
+
 	[Fact]
 	public void AnIdWithoutDataStopsTheChainAndTheLoginFallsBack()
 	{
@@ -139,7 +177,7 @@ public class CloudTests : IDisposable
 		List<string> events = Record();
 		Game.Cmd("click FBLoginButton");
 		Host.Run(2);
-		Assert.Equal(new[] { "GET_ID", "GET_USERDATA failed", "GET_USERDATA" }, events);
+		Assert.Equal(new[] { "GET_ID", "GET_USERDATA failed" }, events);
 		Assert.Contains("id found but no data is set", Host.Logs);
 		Host.Run(9);
 		Assert.False(FacebookManager.Instance.IsUserLogged());
@@ -194,10 +232,36 @@ public class CloudTests : IDisposable
 		Assert.True(promotion.Panel_CrossPromotion.activeSelf);
 		Assert.NotNull(promotion.Image_Background.sprite);
 		Assert.NotNull(Host.Find("CrossPromoBanner").GetComponent<CrossPromoScript>().img.texture);
+		Assert.Equal(30, Host.Find("CrossPromotionCons").GetComponent<CrossPromotionCons>().ftLocalValue);
 
 		Game.Cmd("click BannerPlay");
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.keeperhero", Host.Logs);
 		Assert.False(Host.Find("BannerPanel").activeSelf);
+	}
+
+	// The draw from a list with this game's id stored as 1.
+	static string Draw(string games)
+	{
+		string file = System.IO.Path.Combine(Game.SaveFolder, "games.json");
+		System.IO.File.WriteAllText(file, "{ \"games\": [" + games + "] }");
+		CrossPromotion promotion = Host.Find("CrossPromotion").GetComponent<CrossPromotion>();
+		promotion.crossPromotion_Database.jsonRawURL = "file://" + file;
+		promotion.StartCoroutine(promotion.Load_CrossPromotion());
+		Assert.True(System.Threading.Tasks.Task.Run(() => Host.Run(2)).Wait(10000));
+		return promotion.gameName.text;
+	}
+
+	static string Entry(int id, int percentage)
+	{
+		return "{ \"id\": " + id + ", \"name\": \"Game " + id + "\", \"percentage\": " + percentage + ", \"images\": [ { \"url\": \"\" } ] }";
+	}
+
+	[Fact]
+	public void PromotionDrawsWithTheNewestGamesShareAndEndsOnASingleEntry()
+	{
+		StartHome(NewUser(), 300, 0, new[] { 3, 3, 3 });
+		Assert.Equal("Game 3", Draw(Entry(2, 0) + "," + Entry(3, 100)));
+		Assert.Equal("Game 1", Draw(Entry(1, 30)));
 	}
 
 	[Fact]

@@ -18,6 +18,13 @@ public class StartTests
 		Assert.Equal("Home", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, PlayerPrefs.GetInt("GDPR"));
 		Assert.NotNull(GameObject.Find("Saver"));
+
+		// GDPR loads once, after the consent.
+		int loads = 0;
+		SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "GDPR" ? 1 : 0;
+		Host.LoadScene("Splash");
+		Host.Run(1);
+		Assert.Equal(1, loads);
 	}
 
 	[Fact]
