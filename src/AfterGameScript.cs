@@ -289,8 +289,8 @@ public class AfterGameScript : MonoBehaviour
 
     /// <summary>
     /// Moves the screen's coins into DataSaver over 11 flights. For example, with 30 coins, ten
-    /// flights of 3 empty the total. The eleventh flight then finds 0 and carries the EndAnimations
-    /// and scene-load callbacks.
+    /// flights of 3 empty the total. The eleventh flight then pays what is left, if anything, and
+    /// carries the EndAnimations and scene-load callbacks.
     /// </summary>
     IEnumerator FinalCollect(float rewAmount, bool home)
     {
@@ -320,7 +320,7 @@ public class AfterGameScript : MonoBehaviour
                 yield return new WaitForSeconds(0.05f);
 
                 Debug.Log("GotHere");
-                if (totalRecivedCoins >= rewPerCoin)
+                if (totalRecivedCoins >= rewPerCoin && i < 10)
                 {
                     obji.addValue = () =>
                     {
@@ -338,8 +338,8 @@ public class AfterGameScript : MonoBehaviour
                 else
                 {
                     Debug.Log("GotHereE");
-                    // A remainder smaller than one share is paid whole in this flight, and the
-                    // total drops to 0.
+                    // A remainder smaller than one share, or all that is left at the eleventh
+                    // flight, is paid whole in this flight, and the total drops to 0.
                     if (totalRecivedCoins != 0)
                     {
                         Debug.Log("GotHereE");
@@ -359,6 +359,7 @@ public class AfterGameScript : MonoBehaviour
                             {
                                 obji.addValue = () =>
                                 {
+                                    DataSaver.instance.coins += fuckIt;
                                     EndAnimations();
                                 };
                                 obji.updateText = () =>
@@ -370,6 +371,7 @@ public class AfterGameScript : MonoBehaviour
                             {
                                 obji.addValue = () =>
                                 {
+                                    DataSaver.instance.coins += fuckIt;
                                     EndAnimations();
                                 };
                                 obji.updateText = () =>
@@ -379,7 +381,7 @@ public class AfterGameScript : MonoBehaviour
                             }
                         }
                     }
-                    else
+                    else if (i == 10)
                     {
                         Debug.Log("GotHere2");
 

@@ -56,6 +56,7 @@ public class AroLevelRequirement : ILevelRequirement {
             // The prefab must carry RequirementTypeIdentifier and AroChecker.
             go = Object.Instantiate(ChallengeLevelSettings.Instance.GetRequirementPrefab(ChallengeLevelSetter.REQUIREMENT_TYPE.ARO), position, Quaternion.Euler(rotation));
             ResetTransform();
+            go.GetComponent<AroChecker>().ResetRequirement();
             go.GetComponent<RequirementTypeIdentifier>().type = ChallengeLevelSetter.REQUIREMENT_TYPE.ARO;
             ChallengeLevelSettings.Instance.LinkRequirementToObjectives(this);
         } else {

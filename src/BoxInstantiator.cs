@@ -36,7 +36,7 @@ public class BoxInstantiator : MonoBehaviour
             {
                 // Boxes / 2 is integer division, and the i / 2 shift centres each shorter row over
                 // the one below it. Rows stack 1.1 units apart, starting at a height of 0.6.
-                GameObject a = Instantiate(prefab, new Vector3((transform.position.x + b - Boxes / 2 + (((float)i / 2))) * 1.1f, 0.6f + 1.1f * i, transform.position.z), Quaternion.identity);
+                GameObject a = Instantiate(prefab, new Vector3(transform.position.x + (b - Boxes / 2 + (((float)i / 2))) * 1.1f, 0.6f + 1.1f * i, transform.position.z), Quaternion.identity);
                 // The bottom row is a heavy, flattened steel base. GroundObject = true keeps it
                 // from ever scoring.
                 if(i == 0)

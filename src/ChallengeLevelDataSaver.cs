@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Xml;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Editor exporter. It reads the layout from ChallengeLevelSettings and writes
@@ -45,6 +46,10 @@ public class ChallengeLevelDataSaver : MonoBehaviour {
 	}
 
 	[ContextMenu("Save Level")]
+	void SaveLevel () {
+		Save (overwriteLevel);
+	}
+
 	public void Save (bool overwrite) {
 		
 		CollectLevelData (overwrite);
@@ -90,8 +95,8 @@ public class ChallengeLevelDataSaver : MonoBehaviour {
 		if (!Directory.Exists(path)) {
 			Directory.CreateDirectory(path);
 		}
-		// ASCII encoding turns any non-ASCII character into '?'. Float ToString follows the
-		// current culture, so the decimal separator depends on the machine.
+		// ASCII encoding turns any non-ASCII character into '?'. Floats are written in the
+		// invariant culture, so the decimal separator is always a point.
 		File.WriteAllBytes (path + filename, Encoding.ASCII.GetBytes (data));
 	}
 
@@ -110,9 +115,9 @@ public class ChallengeLevelDataSaver : MonoBehaviour {
 			XmlElement phaseElement = newXmlDoc.CreateElement ("Phase");
 			phasesElement.AppendChild (phaseElement);
 			XmlElement ballPosElement = newXmlDoc.CreateElement ("BallPosition");
-			ballPosElement.SetAttribute ("PosX", ballPosition.x.ToString ());
-			ballPosElement.SetAttribute ("PosY", ballPosition.y.ToString ());
-			ballPosElement.SetAttribute ("PosZ", ballPosition.z.ToString ());
+			ballPosElement.SetAttribute ("PosX", ballPosition.x.ToString (CultureInfo.InvariantCulture));
+			ballPosElement.SetAttribute ("PosY", ballPosition.y.ToString (CultureInfo.InvariantCulture));
+			ballPosElement.SetAttribute ("PosZ", ballPosition.z.ToString (CultureInfo.InvariantCulture));
 			phaseElement.AppendChild (ballPosElement);
 			//do we have a goal keeper setting?
 			XmlElement gk = newXmlDoc.CreateElement ("GK");
@@ -122,9 +127,9 @@ public class ChallengeLevelDataSaver : MonoBehaviour {
 			phaseElement.AppendChild (gk);
 			if (_hasWall) {
 				XmlElement barrierPosElement = newXmlDoc.CreateElement ("BarrierPosition");
-				barrierPosElement.SetAttribute ("PosX", barrierPosition.x.ToString ());
-				barrierPosElement.SetAttribute ("PosY", barrierPosition.y.ToString ());
-				barrierPosElement.SetAttribute ("PosZ", barrierPosition.z.ToString ());
+				barrierPosElement.SetAttribute ("PosX", barrierPosition.x.ToString (CultureInfo.InvariantCulture));
+				barrierPosElement.SetAttribute ("PosY", barrierPosition.y.ToString (CultureInfo.InvariantCulture));
+				barrierPosElement.SetAttribute ("PosZ", barrierPosition.z.ToString (CultureInfo.InvariantCulture));
 				// wallBodies needs at least 6 entries here, or indexing throws.
 				barrierPosElement.SetAttribute ("Body1", wallBodies[0].ToString ());
 				barrierPosElement.SetAttribute ("Body2", wallBodies[1].ToString ());
@@ -151,13 +156,13 @@ public class ChallengeLevelDataSaver : MonoBehaviour {
 					Debug.Log (pos);
 					Vector3 rot = phaseRequirements[j].GetRotation ();
 					float scale = phaseRequirements[j].GetScale ();
-					requirementElement.SetAttribute ("PosX", pos.x.ToString ());
-					requirementElement.SetAttribute ("PosY", pos.y.ToString ());
-					requirementElement.SetAttribute ("PosZ", pos.z.ToString ());
-					requirementElement.SetAttribute ("RotX", rot.x.ToString());
-					requirementElement.SetAttribute ("RotY", rot.y.ToString ());
-					requirementElement.SetAttribute ("RotZ", rot.z.ToString ());
-					requirementElement.SetAttribute ("Scale", scale.ToString ());
+					requirementElement.SetAttribute ("PosX", pos.x.ToString (CultureInfo.InvariantCulture));
+					requirementElement.SetAttribute ("PosY", pos.y.ToString (CultureInfo.InvariantCulture));
+					requirementElement.SetAttribute ("PosZ", pos.z.ToString (CultureInfo.InvariantCulture));
+					requirementElement.SetAttribute ("RotX", rot.x.ToString (CultureInfo.InvariantCulture));
+					requirementElement.SetAttribute ("RotY", rot.y.ToString (CultureInfo.InvariantCulture));
+					requirementElement.SetAttribute ("RotZ", rot.z.ToString (CultureInfo.InvariantCulture));
+					requirementElement.SetAttribute ("Scale", scale.ToString (CultureInfo.InvariantCulture));
 					requirementsElement.AppendChild (requirementElement);
 				}
 			}

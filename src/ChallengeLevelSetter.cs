@@ -37,6 +37,7 @@ public class ChallengeLevelSetter : MonoBehaviour {
 			this.positionReq = other.positionReq;
 			this.scale = other.scale;
 			this.rotationReq = other.rotationReq;
+			this.minDianaPoints = other.minDianaPoints;
 		}
 	}
 
@@ -69,7 +70,7 @@ public class ChallengeLevelSetter : MonoBehaviour {
 	/// Already completed levels pay reduced rewards: diamonds and hearts drop to 0 and gold to a
 	/// tenth by integer division (25 becomes 2).
 	/// </summary>
-	void OnEnable () {
+	void Awake () {
 		if(levelNumber < DataSaver.instance.challengeProgress) {
 			diamondsToEarn = 0;
 			goldToEarn /= 10;

@@ -85,8 +85,9 @@ public class ChestRewardController : MonoBehaviour
         int auxStars = 0;
 
         // Thresholds are cumulative and consumed in order. Example: starsReq 5, 5, 10 with
-        // progress 11, counting from 0, gives currItem 2 and currStars 1.
-        for (int i = 0; i < length;  i++)
+        // progress 11, counting from 0, gives currItem 2 and currStars 1. Past the last threshold
+        // the last item stays current, with its bar full.
+        for (int i = 0; i < length - 1;  i++)
         {
             if (items[i].starsReq + auxStars <= storyProgress)
             {
@@ -177,6 +178,7 @@ public class ChestRewardController : MonoBehaviour
                     GetComponent<Animation>().Play("ChestBg");
 
                     startActions.NextPhase();
+                    break;
                 }
             }
             
@@ -222,7 +224,7 @@ public class ChestRewardController : MonoBehaviour
         int length = items.Length;
         int auxStars = 0;
 
-        for (int i = 0; i < length; i++)
+        for (int i = 0; i < length - 1; i++)
         {
             if (items[i].starsReq + auxStars <= storyProgress + pointsToAdd)
             {

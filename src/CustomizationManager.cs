@@ -275,11 +275,12 @@ public class CustomizationManager : MonoBehaviour
 			{
 				content.GetChild(i).GetChild(1).GetComponent<Image>().sprite = lockedSprite;
 				content.GetChild(i).GetChild(1).GetComponent<Image>().enabled = true;
-				content.GetChild(i).GetChild(0).GetComponent<Image>().color = unlockedColor;
+				content.GetChild(i).GetChild(0).GetComponent<Image>().color = lockedColor;
 			}
 			else
 			{
 				content.GetChild(i).GetChild(1).GetComponent<Image>().enabled = false;
+				content.GetChild(i).GetChild(0).GetComponent<Image>().color = unlockedColor;
 			}
 		}
 	}
@@ -287,7 +288,7 @@ public class CustomizationManager : MonoBehaviour
 	private void CheckSelected()
 	{
 		int equipLength = imagenes[selectedItemType].imagen.Length;
-		for (int i = 0; i < equipLength - 1; i++)
+		for (int i = 0; i < equipLength; i++)
 		{
 			int unlocked;
 			unlocked = DataSaver.instance.equipments[selectedItemType][i];
@@ -449,7 +450,7 @@ public class CustomizationManager : MonoBehaviour
                 tempMats[i].mainTexture = gearTexture;
                 if (i == 1)
                 {
-                    gearTexture = ResourceLoader.GetGearTexture(game,GearType.SOCKS,currentGear[i]);
+                    gearTexture = ResourceLoader.GetGearTexture(game,GearType.SOCKS,equipmentUsing);
                     usingSocks.mainTexture = gearTexture;
                     viewSocks.mainTexture = gearTexture;
                 }

@@ -54,9 +54,9 @@ public class EnergyManager
     {
         // Spending runs before quantity is overwritten, so the full-to-not-full check sees the old
         // values and can start the timer.
-        if (c < maxEnergy)
+        if (c < quantity)
         {
-            WasteEnergyPoint(maxEnergy - c);
+            WasteEnergyPoint(quantity - c);
         }
         quantity = c;
         maxQuantity = maxEnergy;

@@ -98,6 +98,7 @@ public class GridLevelRequirement : ILevelRequirement {
     /// </summary>
     public void RestartRequirement() {
         done = false;
+        cantidadActual = 0;
         go.GetComponent<GridManager>().RestartRequirement();
     }
 

@@ -42,15 +42,18 @@ public class RedFrenador : MonoBehaviour
 			case RedFrenador.NET_POS.BACK:
 				Vector3 velocity2 = col.GetComponent<Rigidbody>().velocity;
 				velocity2.Set(velocity.x, velocity.y, base.GetComponentInParent<Rigidbody>().velocity.z);
+				col.GetComponent<Rigidbody>().velocity = velocity2;
 				break;
 			case RedFrenador.NET_POS.LEFT:
 			case RedFrenador.NET_POS.RIGHT:
 				Vector3 velocity3 = col.GetComponent<Rigidbody>().velocity;
 				velocity3.Set(base.GetComponentInParent<Rigidbody>().velocity.x, velocity.y, velocity.z / 2f);
+				col.GetComponent<Rigidbody>().velocity = velocity3;
 				break;
 			case RedFrenador.NET_POS.TOP:
 				Vector3 velocity4 = col.GetComponent<Rigidbody>().velocity;
 				velocity4.Set(velocity.x, base.GetComponentInParent<Rigidbody>().velocity.y, velocity.z);
+				col.GetComponent<Rigidbody>().velocity = velocity4;
 				break;
 			}
 		}

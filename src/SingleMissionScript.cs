@@ -178,7 +178,7 @@ public class SingleMissionScript : MonoBehaviour
                     MacroAdsManager.Instance.ShowInterstitial();
                 }
             }
-            Reward -= (int)rewPerCoin;
+            Reward = (int)(rewPerCoin * (19 - i));
             CoinsText.text = Reward + string.Empty;
 
             yield return new WaitForSeconds(0.05f);
@@ -235,7 +235,7 @@ public class SingleMissionScript : MonoBehaviour
         {
             t += Time.deltaTime / 1.0f;
             LoadingBar.size = Mathf.Lerp(0, fillTarget, t);
-            CounterText.text = string.Empty + (int)(actualint * t) + "/" + MaxInt;
+            CounterText.text = string.Empty + (int)(actualint * Mathf.Clamp01(t)) + "/" + MaxInt;
             yield return null;
         }
 

@@ -30,10 +30,10 @@ public class StatisticsScript : MonoBehaviour
         Texts[9].text = DataSaver.instance.completedLevels + "/" + TotalLevels;
 
         unlockedItems = 0;
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < DataSaver.instance.equipments[0].Count; i++)
         {
             int j = 0;
-            for (; i < 5; i++)
+            for (; j < DataSaver.instance.equipments.Count; j++)
             {
                 if (DataSaver.instance.equipments[j][i] == 2)
                     unlockedItems++;

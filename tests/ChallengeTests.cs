@@ -144,7 +144,10 @@ public class ChallengeTests
 	public void SaveExportsTheLevelAsXml()
 	{
 		PlayChallenge(0);
-		Game.Cmd("call ChallengeLevelDataSaver Save false");
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Game.Cmd("call ChallengeLevelDataSaver Save false"); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		XmlDocument xml = new XmlDocument();
 		xml.Load(Path.Combine(Application.dataPath, "XmlLevels", "Level0Data.xml"));
 		XmlElement level = xml.DocumentElement;
@@ -152,7 +155,7 @@ public class ChallengeTests
 		XmlNodeList phases = level.SelectNodes("Phases/Phase");
 		Assert.Equal(3, phases.Count);
 		Assert.Equal("0", ((XmlElement)phases[1].SelectSingleNode("GK")).GetAttribute("GK"));
-		Assert.NotNull(phases[1].SelectSingleNode("BarrierPosition"));
+		Assert.Equal("-1.5", ((XmlElement)phases[1].SelectSingleNode("BarrierPosition")).GetAttribute("PosX"));
 		XmlElement ring = (XmlElement)phases[1].SelectSingleNode("Requirements/Requirement");
 		Assert.Equal("0", ring.GetAttribute("Type"));
 		Assert.Equal("-2", ring.GetAttribute("PosX"));

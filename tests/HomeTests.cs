@@ -94,6 +94,28 @@ public class HomeTests
 		Assert.Equal(2f / 9f, Host.Find("ChestBar").GetComponent<Image>().fillAmount, 3);
 	}
 
+	// The thresholds add up to 96: the last item unlocks and is collected, and past it the bar stays
+	// full while Home goes on.
+	[Fact]
+	public void ChestPastItsLastItemStaysFull()
+	{
+		Home(s =>
+		{
+			s.allStars = s.savedAllStars = 94;
+			ChestRewardController.currentStars = 2;
+		});
+		Host.Run(9);
+		Assert.Equal(1, DataSaver.instance.equipments[3][9]);
+		Game.Cmd("click ChestButton");
+		Host.Run(3);
+		Assert.True(Active("LevelDetails"));
+
+		Home(s => s.allStars = s.savedAllStars = 100);
+		Host.Run(2);
+		Assert.Equal("25/25", Text("ChestStars"));
+		Assert.True(Active("LevelDetails"));
+	}
+
 	[Fact]
 	public void BottomWindowOpensSwitchesAndClosesWithItsTitles()
 	{
@@ -151,6 +173,7 @@ public class HomeTests
 			s.poleHits = 2;
 			s.currMission = 4;
 			s.equipments[0][1] = 2;
+			s.equipments[2][9] = 2;
 		});
 		Host.Run(2);
 		Game.Cmd("click StatisticsButton");
@@ -160,7 +183,7 @@ public class HomeTests
 		Assert.Equal("25%", Text("PoleHitsPercent"));
 		Assert.Equal("3/9", Text("MissionsValue"));
 		Assert.Equal("33%", Text("MissionsPercent"));
-		Assert.Equal("1/40", Text("ItemsValue"));
+		Assert.Equal("2/40", Text("ItemsValue"));
 		Assert.Equal("4/10", Text("LevelsValue"));
 		Assert.Equal("40%", Text("LevelsPercent"));
 	}

@@ -111,6 +111,8 @@ public class LevelTests
 		Vector3 speed = ball.velocity;
 		Game.Cmd("hit Ball_AI NetBACK");
 		Assert.Equal(speed / 2, ball.velocity);
+		Game.Cmd("hit Ball_AI NetBACK Stay");
+		Assert.Equal(new Vector3(speed.x / 2, speed.y / 2, 0), ball.velocity);
 		Game.Cmd("hit Ball_AI Goal");
 		Host.Run(1.5f);
 		Assert.Equal("2", Text("Points"));
@@ -310,12 +312,12 @@ public class LevelTests
 	}
 
 	// Ten flights pay the rounded tenth each; a smaller remainder is paid whole by the next flight,
-	// unless that is the eleventh, which carries the scene load instead.
+	// and the eleventh pays what is left and loads the scene once.
 	[Theory]
-	[InlineData(60, 60)]
-	[InlineData(15, 15)]
-	[InlineData(64, 60)]
-	public void AfterGamePaysRoundedTenthsIntoTheSave(int total, int paid)
+	[InlineData(15)]
+	[InlineData(34)]
+	[InlineData(64)]
+	public void AfterGamePaysRoundedTenthsIntoTheSave(int total)
 	{
 		Play(1);
 		LevelManager.currShoots = 1;
@@ -325,9 +327,11 @@ public class LevelTests
 		float coins = DataSaver.instance.coins;
 		AfterGameScript after = Host.Find("AfterGame").GetComponent<AfterGameScript>();
 		after.totalRecivedCoins = total;
+		Host.Logs.Clear();
 		after.LoadNextScene(true);
 		Host.Run(10);
-		Assert.Equal(coins + paid, DataSaver.instance.coins);
+		Assert.Equal(coins + total, DataSaver.instance.coins);
+		Assert.Single(Host.Logs, l => l.StartsWith("Firebase: screen Home"));
 	}
 
 	[Fact]
