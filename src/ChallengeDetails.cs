@@ -11,8 +11,8 @@ public class ChallengeDetails : MonoBehaviour {
 	public List<ChallengeLevelSetter> levels;
 	public GameObject objectivePrefab;
 
-	[SpaceAttribute]
-	[HeaderAttribute("Level Details UI")]
+	[Space]
+	[Header("Level Details UI")]
 	public Text levelTitle;
 	public Text diamondsText;
 	public Text heartsText;
@@ -24,8 +24,8 @@ public class ChallengeDetails : MonoBehaviour {
 
 	int currentLevel;
 	Vector2 contentSize;
-	[SpaceAttribute]
-	[HeaderAttribute("Life Animation")]
+	[Space]
+	[Header("Life Animation")]
 	public CoinToTarget heartPrefab;
 	public Image LifeTopBar;
 	public Image playButtonLife;

@@ -7,13 +7,13 @@ using Firebase.Analytics;
 [RequireComponent(typeof(ChallengeLevelUI))]
 public class ChallengeLevelManager : MonoBehaviour {
 
-	[HeaderAttribute("Level Transforms")]
+	[Header("Level Transforms")]
 	public Transform ball, barrier, goalKeeper, goalKeeperClone;
-	[SpaceAttribute]
-	[HeaderAttribute("Scripts References")]
+	[Space]
+	[Header("Scripts References")]
 	public ChallengeLevelUI ui;
-	[HeaderAttribute("Balls")]
-	[SpaceAttribute]
+	[Header("Balls")]
+	[Space]
 	public GameObject esfBall;
 	public GameObject hexBall;
 
