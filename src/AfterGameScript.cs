@@ -253,7 +253,7 @@ public class AfterGameScript : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            CoinToTarget obji = (CoinToTarget)Instantiate(thePrefab, chest[chestNumber].transform.parent.parent);
+            CoinToTarget obji = Instantiate(thePrefab, chest[chestNumber].transform.parent.parent);
             obji.transform.position = chest[chestNumber].transform.position + new Vector3(0, 0.5f, 0);
 
             obji.Target = finalCoin.transform;
@@ -303,7 +303,7 @@ public class AfterGameScript : MonoBehaviour
 
             for (int i = 0; i < 11; i++)
             {
-                CoinToTarget obji = (CoinToTarget)Instantiate(thePrefab, finalCoin.transform.parent.parent);
+                CoinToTarget obji = Instantiate(thePrefab, finalCoin.transform.parent.parent);
                 obji.transform.position = finalCoin.transform.position;
 
                 obji.Target = topBarCoin;
@@ -449,7 +449,7 @@ public class AfterGameScript : MonoBehaviour
                 // down only as each heart arrives.
                 DataSaver.instance.hearts -= 1f;
                 TopBarControl.UpdateTopBar();
-                CoinToTarget obji = (CoinToTarget)Instantiate(thePrefab, topBarHeart.parent);
+                CoinToTarget obji = Instantiate(thePrefab, topBarHeart.parent);
                 obji.GetComponent<Image>().sprite = heartSprite;
                 obji.transform.position = topBarHeart.position;
                 obji.Target = buttonHeart.transform;

@@ -18,11 +18,11 @@ public class BotWindowScript : MonoBehaviour
     public Sprite[] Icons;
     public GameObject[] Items;
 
-    public UnityEngine.UI.Text Title;
+    public Text Title;
 
-    public UnityEngine.UI.Button[] butts;
+    public Button[] butts;
 
-    public UnityEngine.UI.Image Icon;
+    public Image Icon;
 
     bool canDisable;
 

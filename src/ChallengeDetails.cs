@@ -85,7 +85,7 @@ public class ChallengeDetails : MonoBehaviour {
 				int objectiveCount = currentLevelSetter.objectives.Length;
 				if (objectiveCount > 0) {
 					for (int i = 0; i < objectiveCount; i++) {
-						GameObject newObjective = Instantiate (objectivePrefab, objectiveParent) as GameObject;
+						GameObject newObjective = Instantiate (objectivePrefab, objectiveParent);
 						newObjective.transform.GetChild (0).GetComponent<Text> ().text = currentLevelSetter.objectives [i].ToString ();
 						// Only the last objective row has its child at index 1 removed.
 						if (i == currentLevelSetter.objectives.Length - 1) {

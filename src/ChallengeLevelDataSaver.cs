@@ -185,7 +185,7 @@ public class ChallengeLevelDataSaver : MonoBehaviour {
 			for (int i = 0; i < objectiveReqs.Count; i++)
 			{
 				// Attributes are named Requirement0 to Requirement(n-1), with ReqLength holding n.
-				objectiveElement.SetAttribute("Requirement" + (i).ToString(), ((int)objectiveReqs[i]).ToString());
+				objectiveElement.SetAttribute("Requirement" + i.ToString(), ((int)objectiveReqs[i]).ToString());
 			}
 			objectiveElement.SetAttribute ("minDianapoints", minDianaPoints.ToString ());
 			objectivesElement.AppendChild (objectiveElement);

@@ -143,7 +143,7 @@ public class ChallengeLevelManager : MonoBehaviour {
 	}
 
 	public void UsePowerUp (int powerUp) {
-		switch((POWER_UP)(powerUp)) {
+		switch((POWER_UP)powerUp) {
 		case POWER_UP.FIREBALL:
 			if (DataSaver.instance.superShots > 0) {
 				Debug.Log ("POR LA BOLA DE FUEGO");

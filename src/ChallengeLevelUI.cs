@@ -16,7 +16,7 @@ public class ChallengeLevelUI : MonoBehaviour {
 
 	void Awake () {
 		for (int i = 0; i < ChallengeLevelSettings.Instance.GetTotalObjectives (); i++) {
-			ChallengeObjectiveUI row = (ChallengeObjectiveUI)Instantiate (objectivePrefab, objectiveParent);
+			ChallengeObjectiveUI row = Instantiate (objectivePrefab, objectiveParent);
 			row.objective = ChallengeLevelSettings.Instance.GetObjective (i);
 			row.objective.SetUIManager (row);
 		}

@@ -101,7 +101,7 @@ public class ChestRewardController : MonoBehaviour
         if (currStars < items[currItem].starsReq)
         {
             starsText.text = currStars + "/" + items[currItem].starsReq;
-            starsBar.fillAmount = (float)currStars / (float)items[currItem].starsReq;
+            starsBar.fillAmount = (float)currStars / items[currItem].starsReq;
         }
         else
         {
@@ -245,7 +245,7 @@ public class ChestRewardController : MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         // Collecting always ends the chest phase.
-        startActions.NextPhase(); ;
+        startActions.NextPhase();
     }
 
     /// <summary>
@@ -262,7 +262,7 @@ public class ChestRewardController : MonoBehaviour
 
 
         starsText.text = (currStars + 1 + i) + "/" + items[currItem].starsReq;
-        starsBar.fillAmount = ((float)currStars + 1 + i) / (float)items[currItem].starsReq;
+        starsBar.fillAmount = ((float)currStars + 1 + i) / items[currItem].starsReq;
 
         if (i == pointsToAdd - 1)
         {
@@ -281,7 +281,7 @@ public class ChestRewardController : MonoBehaviour
         StartCoroutine(DisableEm(i + 1));
 
         starsText.text = (currStars + 1 + i) + "/" + items[currItem].starsReq;
-        starsBar.fillAmount = ((float)currStars + 1 + i) / (float)items[currItem].starsReq;
+        starsBar.fillAmount = ((float)currStars + 1 + i) / items[currItem].starsReq;
 
         Debug.Log(i + " " + pointsToAdd);
 

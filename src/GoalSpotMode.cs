@@ -69,7 +69,7 @@ public class GoalSpotMode : MonoBehaviour {
 			for (int j = 0; j < Boxes; j++) {
 				// Offset is scaled with the box size. Example: Boxes 8, x 0 gives j 0 at -3.2 and
 				// j 7 at 2.4; rows at y 0.4, 1.2, 2.0.
-				GameObject createBoxy = Instantiate(prefab, new Vector3(transform.position.x + (j - Boxes/2) * 0.8f,0.4f + 0.8f * i, transform.position.z), Quaternion.identity) as GameObject;
+				GameObject createBoxy = Instantiate(prefab, new Vector3(transform.position.x + (j - Boxes/2) * 0.8f,0.4f + 0.8f * i, transform.position.z), Quaternion.identity);
 				createBoxy.transform.localScale = new Vector3 (0.8f,0.8f,0.2f);
 				createBoxy.GetComponent<Rigidbody>().mass = 99999;
 				createBoxy.GetComponent<BoxScript> ().GroundObject = true;
@@ -80,15 +80,15 @@ public class GoalSpotMode : MonoBehaviour {
 
 
 				if(i == toDestroyLineaA && j == toDestroyA){
-					GameObject.Destroy(createBoxy.gameObject);
+					GameObject.Destroy(createBoxy);
 				}
 
 				if(i == toDestroyLineaB && j == toDestroyB){
-					GameObject.Destroy(createBoxy.gameObject);
+					GameObject.Destroy(createBoxy);
 				}
 		
 				// Every box ends without a Rigidbody, so the wall is not moved by physics.
-				Destroy(createBoxy.gameObject.GetComponent<Rigidbody>());
+				Destroy(createBoxy.GetComponent<Rigidbody>());
 			}
 			// Rows appear 0.2 s apart.
 			yield return new WaitForSeconds (0.2f);

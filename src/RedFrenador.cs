@@ -6,16 +6,16 @@ using UnityEngine;
 /// </summary>
 public class RedFrenador : MonoBehaviour
 {
-	public RedFrenador.NET_POS netPosition;
+	public NET_POS netPosition;
 
 	public GameObject[] ghostColliders;
 
 	private void Start()
 	{
 		// Ghost colliders start disabled so they block nothing until a ball enters.
-		for (int i = 0; i < this.ghostColliders.Length; i++)
+		for (int i = 0; i < ghostColliders.Length; i++)
 		{
-			this.ghostColliders[i].SetActive(false);
+			ghostColliders[i].SetActive(false);
 		}
 	}
 
@@ -23,9 +23,9 @@ public class RedFrenador : MonoBehaviour
 	{
 		if (col.CompareTag("Ball"))
 		{
-			for (int i = 0; i < this.ghostColliders.Length; i++)
+			for (int i = 0; i < ghostColliders.Length; i++)
 			{
-				this.ghostColliders[i].SetActive(true);
+				ghostColliders[i].SetActive(true);
 			}
 			// Halves the ball's speed on entry, e.g. 10 becomes 5.
 			col.GetComponent<Rigidbody>().velocity /= 2f;
@@ -37,22 +37,22 @@ public class RedFrenador : MonoBehaviour
 		Vector3 velocity = col.GetComponent<Rigidbody>().velocity;
 		if (col.CompareTag("Ball"))
 		{
-			switch (this.netPosition)
+			switch (netPosition)
 			{
-			case RedFrenador.NET_POS.BACK:
+			case NET_POS.BACK:
 				Vector3 velocity2 = col.GetComponent<Rigidbody>().velocity;
-				velocity2.Set(velocity.x, velocity.y, base.GetComponentInParent<Rigidbody>().velocity.z);
+				velocity2.Set(velocity.x, velocity.y, GetComponentInParent<Rigidbody>().velocity.z);
 				col.GetComponent<Rigidbody>().velocity = velocity2;
 				break;
-			case RedFrenador.NET_POS.LEFT:
-			case RedFrenador.NET_POS.RIGHT:
+			case NET_POS.LEFT:
+			case NET_POS.RIGHT:
 				Vector3 velocity3 = col.GetComponent<Rigidbody>().velocity;
-				velocity3.Set(base.GetComponentInParent<Rigidbody>().velocity.x, velocity.y, velocity.z / 2f);
+				velocity3.Set(GetComponentInParent<Rigidbody>().velocity.x, velocity.y, velocity.z / 2f);
 				col.GetComponent<Rigidbody>().velocity = velocity3;
 				break;
-			case RedFrenador.NET_POS.TOP:
+			case NET_POS.TOP:
 				Vector3 velocity4 = col.GetComponent<Rigidbody>().velocity;
-				velocity4.Set(velocity.x, base.GetComponentInParent<Rigidbody>().velocity.y, velocity.z);
+				velocity4.Set(velocity.x, GetComponentInParent<Rigidbody>().velocity.y, velocity.z);
 				col.GetComponent<Rigidbody>().velocity = velocity4;
 				break;
 			}
@@ -63,9 +63,9 @@ public class RedFrenador : MonoBehaviour
 	{
 		if (col.CompareTag("Ball"))
 		{
-			for (int i = 0; i < this.ghostColliders.Length; i++)
+			for (int i = 0; i < ghostColliders.Length; i++)
 			{
-				this.ghostColliders[i].SetActive(false);
+				ghostColliders[i].SetActive(false);
 			}
 			// Divides by three on exit, so entry and exit together leave one sixth, e.g. 10
 			// becomes 5, then about 1.67.

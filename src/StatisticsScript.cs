@@ -42,22 +42,22 @@ public class StatisticsScript : MonoBehaviour
         // A ratio shows only for a nonzero count. For goals, the clamps above keep totalShoots at
         // least totalGoals, so the divisor is nonzero here.
         if (DataSaver.instance.totalGoals != 0)
-            Percents[1].text = Mathf.RoundToInt((float)DataSaver.instance.totalGoals / (float)DataSaver.instance.totalShoots * 100) + "%";
+            Percents[1].text = Mathf.RoundToInt((float)DataSaver.instance.totalGoals / DataSaver.instance.totalShoots * 100) + "%";
         else
             Percents[1].text = string.Empty;
         if (DataSaver.instance.topCornerGoals != 0)
-            Percents[2].text = Mathf.RoundToInt((float)DataSaver.instance.topCornerGoals / (float)DataSaver.instance.totalShoots * 100) + "%";
+            Percents[2].text = Mathf.RoundToInt((float)DataSaver.instance.topCornerGoals / DataSaver.instance.totalShoots * 100) + "%";
         else
             Percents[2].text = string.Empty;
         if (DataSaver.instance.poleHits != 0)
-            Percents[3].text = Mathf.RoundToInt((float)DataSaver.instance.poleHits / (float)DataSaver.instance.totalShoots * 100) + "%";
+            Percents[3].text = Mathf.RoundToInt((float)DataSaver.instance.poleHits / DataSaver.instance.totalShoots * 100) + "%";
         else
             Percents[3].text = string.Empty;
         // TotalMissions, TotalItems and TotalLevels must be nonzero in the inspector for these
         // percentages to be finite.
-        Percents[7].text = Mathf.RoundToInt((float)(DataSaver.instance.currMission - 1) / (float)TotalMissions * 100) + "%";
-        Percents[8].text = Mathf.RoundToInt((float)unlockedItems / (float)TotalItems * 100) + "%";
-        Percents[9].text = Mathf.RoundToInt((float)DataSaver.instance.completedLevels / (float)TotalLevels * 100) + "%";
+        Percents[7].text = Mathf.RoundToInt((float)(DataSaver.instance.currMission - 1) / TotalMissions * 100) + "%";
+        Percents[8].text = Mathf.RoundToInt((float)unlockedItems / TotalItems * 100) + "%";
+        Percents[9].text = Mathf.RoundToInt((float)DataSaver.instance.completedLevels / TotalLevels * 100) + "%";
 
         Texts[8].text = unlockedItems + "/" + TotalItems;
     }
