@@ -54,8 +54,7 @@ public class ChallengeDetails : MonoBehaviour {
 		// Child order sets level order and must match the indexes that challengeProgress counts. A
 		// child without ChallengeLevelSetter adds a null entry.
 		for (int i = transform.childCount, j = 0; j < i; j++) {
-			ChallengeLevelSetter cLS = transform.GetChild (j).GetComponent<ChallengeLevelSetter> ();
-			levels.Add (cLS);
+			levels.Add (transform.GetChild (j).GetComponent<ChallengeLevelSetter> ());
 		}
 	}
 

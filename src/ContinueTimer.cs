@@ -107,18 +107,15 @@ public class ContinueTimer : MonoBehaviour
 	/// </summary>
 	int GetDiamondCost()
     {
-		int coinPrice = 0;
-		int dmdpower2 = 2 + LevelManager.LevelInt / 5;
+		int diamondsPerLevel = 2 + LevelManager.LevelInt / 5;
 
 		if (LevelManager.LevelInt <= 40)
 		{
-			coinPrice = LevelManager.LevelInt * dmdpower2;
-			return coinPrice;
+			return LevelManager.LevelInt * diamondsPerLevel;
 		}
 		if (LevelManager.LevelInt <= 99)
 		{
-			coinPrice = LevelManager.LevelInt * 10;
-			return coinPrice;
+			return LevelManager.LevelInt * 10;
 		}
 		else
 		{

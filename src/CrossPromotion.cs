@@ -145,10 +145,7 @@ public class CrossPromotion : MonoBehaviour
     IEnumerator DisplayCrossPromotion(CrossPromotion_Game game, CrossPromotion_Image image)
     {
         string image_url = image.url;
-        string frameColor = image.frameColor;
-        string price = game.price;
         string name = game.name;
-        int featQty = game.percentage;
 
         WWW imageRequest = new WWW(image_url);
         yield return imageRequest;

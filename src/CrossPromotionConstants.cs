@@ -48,7 +48,7 @@ public class CrossPromotionCons : MonoBehaviour
         else
         {
             string json = wwwJSON.text; //Get the text from WWW
-            CrossPromotion_Constants cons = ParseJSON_Values(json); //Parse the JSON from a text to constants instance
+            ParseJSON_Values(json); //Parse the JSON from a text to constants instance
         }
     }
 

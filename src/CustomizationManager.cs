@@ -268,8 +268,7 @@ public class CustomizationManager : MonoBehaviour
 		int equipLength = imagenes[selectedItemType].imagen.Length;
 		for (int i = 0; i < equipLength; i++)
 		{
-			int unlocked;
-			unlocked = DataSaver.instance.equipments[selectedItemType][i];
+			int unlocked = DataSaver.instance.equipments[selectedItemType][i];
 
 			if(unlocked < 1)
 			{
@@ -290,8 +289,7 @@ public class CustomizationManager : MonoBehaviour
 		int equipLength = imagenes[selectedItemType].imagen.Length;
 		for (int i = 0; i < equipLength; i++)
 		{
-			int unlocked;
-			unlocked = DataSaver.instance.equipments[selectedItemType][i];
+			int unlocked = DataSaver.instance.equipments[selectedItemType][i];
 
 			// 3 shows the checked mark. 2 hides the overlay.
 			if (unlocked >= 2)

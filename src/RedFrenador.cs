@@ -40,20 +40,14 @@ public class RedFrenador : MonoBehaviour
 			switch (netPosition)
 			{
 			case NET_POS.BACK:
-				Vector3 velocity2 = col.GetComponent<Rigidbody>().velocity;
-				velocity2.Set(velocity.x, velocity.y, GetComponentInParent<Rigidbody>().velocity.z);
-				col.GetComponent<Rigidbody>().velocity = velocity2;
+				col.GetComponent<Rigidbody>().velocity = new Vector3(velocity.x, velocity.y, GetComponentInParent<Rigidbody>().velocity.z);
 				break;
 			case NET_POS.LEFT:
 			case NET_POS.RIGHT:
-				Vector3 velocity3 = col.GetComponent<Rigidbody>().velocity;
-				velocity3.Set(GetComponentInParent<Rigidbody>().velocity.x, velocity.y, velocity.z / 2f);
-				col.GetComponent<Rigidbody>().velocity = velocity3;
+				col.GetComponent<Rigidbody>().velocity = new Vector3(GetComponentInParent<Rigidbody>().velocity.x, velocity.y, velocity.z / 2f);
 				break;
 			case NET_POS.TOP:
-				Vector3 velocity4 = col.GetComponent<Rigidbody>().velocity;
-				velocity4.Set(velocity.x, GetComponentInParent<Rigidbody>().velocity.y, velocity.z);
-				col.GetComponent<Rigidbody>().velocity = velocity4;
+				col.GetComponent<Rigidbody>().velocity = new Vector3(velocity.x, GetComponentInParent<Rigidbody>().velocity.y, velocity.z);
 				break;
 			}
 		}

@@ -171,7 +171,7 @@ public class TopBarControl : MonoBehaviour
             else
                 timeText = minutes.ToString() + ":" + time.ToString();
 
-            rechargeTimeText.text = timeText.ToString();
+            rechargeTimeText.text = timeText;
         }
         else
         {
