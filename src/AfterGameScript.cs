@@ -343,10 +343,10 @@ public class AfterGameScript : MonoBehaviour
                     if (totalRecivedCoins != 0)
                     {
                         Debug.Log("GotHereE");
-                        int fuckIt = Mathf.RoundToInt(totalRecivedCoins);
+                        int remainder = Mathf.RoundToInt(totalRecivedCoins);
                         obji.addValue = () =>
                         {
-                            DataSaver.instance.coins += fuckIt;
+                            DataSaver.instance.coins += remainder;
                         };
                         obji.updateText = () =>
                         {
@@ -359,7 +359,7 @@ public class AfterGameScript : MonoBehaviour
                             {
                                 obji.addValue = () =>
                                 {
-                                    DataSaver.instance.coins += fuckIt;
+                                    DataSaver.instance.coins += remainder;
                                     EndAnimations();
                                 };
                                 obji.updateText = () =>
@@ -371,7 +371,7 @@ public class AfterGameScript : MonoBehaviour
                             {
                                 obji.addValue = () =>
                                 {
-                                    DataSaver.instance.coins += fuckIt;
+                                    DataSaver.instance.coins += remainder;
                                     EndAnimations();
                                 };
                                 obji.updateText = () =>

@@ -31,14 +31,14 @@ public class AnimationChain : MonoBehaviour {
 
     public void PlayAnimAndDisable(string animToPlay)
     {
-        StartCoroutine(AnimateV3(animToPlay));
+        StartCoroutine(AnimateAndDisable(animToPlay));
     }
 
     /// <summary>
     /// nextAnim must hold a clip of that name. The object is disabled once the clip's length has
     /// passed; disabling it earlier stops the coroutine.
     /// </summary>
-    private IEnumerator AnimateV3(string animToPlay)
+    private IEnumerator AnimateAndDisable(string animToPlay)
     {
         nextAnim.Play(animToPlay);
         yield return new WaitForSeconds(nextAnim.GetClip(animToPlay).length);

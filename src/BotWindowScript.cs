@@ -34,7 +34,7 @@ public class BotWindowScript : MonoBehaviour
     /// </summary>
     public void OnEnable()
     {
-        string system = DataSaver.instance.GameLanguage;
+        string language = DataSaver.instance.GameLanguage;
         for (int i = 0; i < Items.Length; i++)
         {
             if (Items[i].activeInHierarchy)
@@ -42,16 +42,16 @@ public class BotWindowScript : MonoBehaviour
                 Icon.sprite = Icons[i];
                 if (i + 1 == 1)
                 {
-                    Title.text = Localization.GetString(system, "Title.Travels");
+                    Title.text = Localization.GetString(language, "Title.Travels");
                 }
                 if (i + 1 == 2)
                 {
-                    Title.text = Localization.GetString(system, "Title.Missions");
+                    Title.text = Localization.GetString(language, "Title.Missions");
 
                 }
                 if (i + 1 == 3)
                 {
-                    Title.text = Localization.GetString(system, "Title.Statistics");
+                    Title.text = Localization.GetString(language, "Title.Statistics");
 
                 }
                 Debug.Log(i);

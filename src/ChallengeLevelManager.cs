@@ -23,15 +23,15 @@ public class ChallengeLevelManager : MonoBehaviour {
 		FirebaseAnalytics.SetCurrentScreen ("Challenges", "Challenges");
 		ui = GetComponent<ChallengeLevelUI> ();
 		LevelManager.gameDone = false;
-		int ball = 0;
+		int ballIndex = 0;
 		// Takes the index of the last entry in equipments[3] equal to 3. Index 1 or 11 and above
 		// selects esfBall; no match leaves 0, which selects hexBall.
 		for (int i = 0, j = DataSaver.instance.equipments[3].Count; i < j; i++) {
 			if (DataSaver.instance.equipments[3][i] == 3) {
-				ball = i;
+				ballIndex = i;
 			}
 		}
-		if (ball == 1 || ball >= 11) {
+		if (ballIndex == 1 || ballIndex >= 11) {
 			esfBall.SetActive (true);
 			hexBall.SetActive (false);
 		} else {

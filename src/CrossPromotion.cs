@@ -186,9 +186,9 @@ public class CrossPromotion : MonoBehaviour
     {
         // Remove the hash(#) fro string
         hex = hex.Substring(1);
-        var res = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
-        var res2 = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
-        var res3 = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
-        return new Color32(res, res2, res3, 255);
+        var red = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
+        var green = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
+        var blue = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
+        return new Color32(red, green, blue, 255);
     }
 }

@@ -679,9 +679,10 @@ public class DataBaseManager : MonoBehaviour {
                     GetUser();
                 break;
             case TypeOfRequest.GET_CHALLENGE:
-                if (int.TryParse(text, out userID))
+                int progress;
+                if (int.TryParse(text, out progress))
                 {
-                    DataSaver.instance.challengeProgress = userID;
+                    DataSaver.instance.challengeProgress = progress;
                 }
                 else
                 {

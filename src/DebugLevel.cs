@@ -11,64 +11,64 @@ public class DebugLevel : MonoBehaviour
     /// </summary>
     public LevelData GetDebugLevelData()
     {
-        LevelData LevelData = transform.GetComponent<LevelData>();
+        LevelData levelData = transform.GetComponent<LevelData>();
         if (debugLevelData.gameLimit == GameLimit.timer)
         {
-            LevelData.IsTimer = true;
+            levelData.IsTimer = true;
         }
         else
-            LevelData.IsTimer = false;
+            levelData.IsTimer = false;
 
         if (debugLevelData.scoreType == ScoreType.Points)
         {
-            LevelData.IsPoints = true;
+            levelData.IsPoints = true;
         }
         else
-            LevelData.IsPoints = false;
+            levelData.IsPoints = false;
 
 
         // Under any limit other than maxShots, the shot cap is tripled, so maxShots = 10 becomes
         // 30.
         if (debugLevelData.gameLimit == GameLimit.maxShots)
         {
-            LevelData.MaxShots = debugLevelData.maxShots;
+            levelData.MaxShots = debugLevelData.maxShots;
         }
         else
-            LevelData.MaxShots = debugLevelData.maxShots * 3;
+            levelData.MaxShots = debugLevelData.maxShots * 3;
 
-        LevelData.GoldRew = debugLevelData.goldReward;
-        LevelData.SilverRew = debugLevelData.silverReward;
-        LevelData.BronzeRew = debugLevelData.bronzeReward;
+        levelData.GoldRew = debugLevelData.goldReward;
+        levelData.SilverRew = debugLevelData.silverReward;
+        levelData.BronzeRew = debugLevelData.bronzeReward;
         // The star requirements map by rank: star3Req goes to Gold, star2Req to Silver and
         // star1Req to Bronze.
-        LevelData.GoldReq = debugLevelData.star3Req;
-        LevelData.SilverReq = debugLevelData.star2Req;
-        LevelData.BronzeReq = debugLevelData.star1Req;
-        LevelData.Cost = debugLevelData.cost;
+        levelData.GoldReq = debugLevelData.star3Req;
+        levelData.SilverReq = debugLevelData.star2Req;
+        levelData.BronzeReq = debugLevelData.star1Req;
+        levelData.Cost = debugLevelData.cost;
         // The mode is stored as its enum integer, so reordering GameMode changes the stored
         // values.
-        LevelData.SelectedGameMode = (int)debugLevelData.selectedGameMode;
-        LevelData.GKLevel = debugLevelData.GKLevel;
-        LevelData.isWallKick = debugLevelData.wall;
-        LevelData.checkpointnumber = debugLevelData.checkPointNumber;
+        levelData.SelectedGameMode = (int)debugLevelData.selectedGameMode;
+        levelData.GKLevel = debugLevelData.GKLevel;
+        levelData.isWallKick = debugLevelData.wall;
+        levelData.checkpointnumber = debugLevelData.checkPointNumber;
 
         if (debugLevelData.selectedGameMode == GameMode.dianaMobile)
-            LevelData.DianaMobile = true;
+            levelData.DianaMobile = true;
         else
-            LevelData.DianaMobile = false;
+            levelData.DianaMobile = false;
 
         // Tournament is true only for GameMode.tournament.
         switch (debugLevelData.selectedGameMode)
         {
             case GameMode.tournament:
-                LevelData.Tournament = true;
+                levelData.Tournament = true;
                 break;
             default:
-                LevelData.Tournament = false;
+                levelData.Tournament = false;
                 break;
         }
 
 
-        return LevelData;
+        return levelData;
     }
 }

@@ -200,17 +200,17 @@ public class EnergyManager
         {
             // Whole periods since rechargeDate. 2000 s elapsed gives 2 hearts, leaving 200 s,
             // which is 3 min 20 s.
-            int cantRecharge = (int)GlobalDateTime.GetOnlineDateTime().Subtract(rechargeDate).TotalSeconds / rechargeTime;
-            if (cantRecharge > 0)
+            int rechargedHearts = (int)GlobalDateTime.GetOnlineDateTime().Subtract(rechargeDate).TotalSeconds / rechargeTime;
+            if (rechargedHearts > 0)
             {
-                if (quantity + cantRecharge >= maxQuantity)
+                if (quantity + rechargedHearts >= maxQuantity)
                 {
                     quantity = maxQuantity;
                     DataSaver.instance.hearts = DataSaver.instance.maxHearts;
                 }
                 else
                 {
-                    quantity += cantRecharge;
+                    quantity += rechargedHearts;
                     DataSaver.instance.hearts = quantity;
                     int remain = (int)GlobalDateTime.GetOnlineDateTime().Subtract(rechargeDate).TotalSeconds % rechargeTime;
                     int remainMinutes = remain / 60;

@@ -11,12 +11,12 @@ public static class GlobalDateTime {
 	/// While false, NtpTime returns the device clock; a failed query sets it false so the network
 	/// is not tried again.
 	/// </summary>
-	static bool _canPoolOnlineTime = false;
+	static bool _canPollOnlineTime = false;
 	static double _onlineTime = -1;
 	static float _lastCheckTime;
 
 	public static DateTime GetOnlineDateTime () {
-		return SecondsToDataTime(NtpTime());
+		return SecondsToDateTime(NtpTime());
 	}
 
 	public static DateTime GetOfflineDateTime(){
@@ -28,7 +28,7 @@ public static class GlobalDateTime {
 	}
 
 	static double NtpTime () {
-		if ( _canPoolOnlineTime ) {
+		if ( _canPollOnlineTime ) {
 			// -1 means not fetched yet; after one good query, later calls add elapsed real time
 			// instead of querying again.
 			if ( _onlineTime == -1 ) {
@@ -57,7 +57,7 @@ public static class GlobalDateTime {
 				} catch ( Exception exception ) {
 					if ( socket != null )
 						socket.Close();
-					_canPoolOnlineTime = false;
+					_canPollOnlineTime = false;
 					Debug.Log("Could not get NTP time");
 					Debug.Log(exception);
 					return LocalTimeUtc();
@@ -79,7 +79,7 @@ public static class GlobalDateTime {
 		return DateTime.UtcNow.Subtract(new DateTime(1900,1,1,0,0,0,DateTimeKind.Utc)).TotalSeconds;
 	}
 
-	static DateTime SecondsToDataTime ( double seconds ) {
+	static DateTime SecondsToDateTime ( double seconds ) {
 		return new DateTime(1900, 1, 1, 0, 0, 0).AddSeconds(seconds);
 	}
 }

@@ -24,7 +24,7 @@ public class HomeStartActionController : MonoBehaviour {
 
 	public bool NewTutorial;
 
-	bool firsTimeActions;
+	bool firstTimeActions;
 
 	bool _logging;
 
@@ -33,7 +33,7 @@ public class HomeStartActionController : MonoBehaviour {
 
 	void Awake(){
 		maxCountTime = 10f;
-		firsTimeActions = false;
+		firstTimeActions = false;
 	}
 
 	void Start () {
@@ -52,19 +52,20 @@ public class HomeStartActionController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// a is the count of entries for the current stage; below 3 in stage 0 the tutorial runs.
+	/// passedLevels is the count of entries for the current stage; below 3 in stage 0 the tutorial
+	/// runs.
 	/// </summary>
 	public void StartActions(){
 		Debug.Log ("haha" + DataSaver.instance.passedLevelsStars [DataSaver.instance.currentStage].Count);
 
-		int a = DataSaver.instance.passedLevelsStars [DataSaver.instance.currentStage].Count;
+		int passedLevels = DataSaver.instance.passedLevelsStars [DataSaver.instance.currentStage].Count;
 
-		if (a > 2 || DataSaver.instance.currentStage > 0) {
+		if (passedLevels > 2 || DataSaver.instance.currentStage > 0) {
 			NextPhase();
 		} else {
 
 			// Nothing passed yet: Level1 loads with no transition and the tutorial blocker on.
-			if(a == 0){
+			if(passedLevels == 0){
 				levelSystem.SendData (1);
 
 				loader.LoadMyLevel("Level1", true);
@@ -72,11 +73,11 @@ public class HomeStartActionController : MonoBehaviour {
 				tutBlocker.SetActive(true);
 			}else if(NewTutorial){
 				NextPhase();
-			}else if(a == 1){
+			}else if(passedLevels == 1){
 				levelSystem.SendData (2);
                 tutDesactivate.SetActive(false);
                 tutBlocker.SetActive (true);
-			}else if(a == 2){
+			}else if(passedLevels == 2){
 				levelSystem.SendData (3);
 				if(!NewTutorial){
 	                tutDesactivate.SetActive(false);
@@ -87,8 +88,8 @@ public class HomeStartActionController : MonoBehaviour {
 	}
 
 	public void FirstTimeActions(){
-		if (!firsTimeActions) {
-			firsTimeActions = true;
+		if (!firstTimeActions) {
+			firstTimeActions = true;
 
 			// -1 matches no case, so the next NextPhase only moves phase to 0.
 			phase = -1;

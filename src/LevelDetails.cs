@@ -72,29 +72,29 @@ public class LevelDetails : MonoBehaviour {
 	/// Requires an active object named LevelData; GameObject.Find returns null otherwise.
 	/// </summary>
 	public void ReciveUpdateData(){
-		LevelData Myholder =GameObject.Find ("LevelData").GetComponent<LevelData>();
-		checkpointnumber = Myholder.checkpointnumber;
+		LevelData levelData =GameObject.Find ("LevelData").GetComponent<LevelData>();
+		checkpointnumber = levelData.checkpointnumber;
 
-		LevelInt = Myholder.LevelInt;
-		IsTimer = Myholder.IsTimer;
+		LevelInt = levelData.LevelInt;
+		IsTimer = levelData.IsTimer;
 		
-		MaxShots= Myholder.MaxShots;
+		MaxShots= levelData.MaxShots;
 
-		GoldRew = Myholder.GoldRew;
-		SilverRew = Myholder.SilverRew;
-		BronzeRew = Myholder.BronzeRew;
+		GoldRew = levelData.GoldRew;
+		SilverRew = levelData.SilverRew;
+		BronzeRew = levelData.BronzeRew;
 
-		GoldReq = Myholder.GoldReq;
-		SilverReq= Myholder.SilverReq;
-		BronzeReq= Myholder.BronzeReq;
+		GoldReq = levelData.GoldReq;
+		SilverReq= levelData.SilverReq;
+		BronzeReq= levelData.BronzeReq;
 
-		Best= Myholder.Best;
+		Best= levelData.Best;
 
-		Cost= Myholder.Cost;
+		Cost= levelData.Cost;
 
-		SelectedGameMode = Myholder.SelectedGameMode;
+		SelectedGameMode = levelData.SelectedGameMode;
 
-		tournament = Myholder.Tournament;
+		tournament = levelData.Tournament;
 
 		// Key is built from the mode number, e.g. mode 3 reads "LevelDetails.Mode3".
 		ModeTitle.text = Localization.GetString(DataSaver.instance.GameLanguage, "LevelDetails.Mode"+SelectedGameMode);
@@ -182,11 +182,11 @@ public class LevelDetails : MonoBehaviour {
 		if (!started) {
 		
 			gameObject.GetComponent<Animation>().Play ("LvlDetails");
-			StartCoroutine (dizable());
+			StartCoroutine (Disable());
 		}
 	}
 
-	IEnumerator dizable(){
+	IEnumerator Disable(){
 		// Deactivates 0.2 s after the close animation starts.
 		yield return new WaitForSeconds (0.2f);
 		gameObject.SetActive (false);

@@ -6,16 +6,16 @@ using UnityEngine;
 public class SlowMotionAnimations : MonoBehaviour
 {
     //Where the animator is going to be saved////////////////////////////////
-    private Animator Anitor;
+    private Animator animator;
 
     //Where the animation curve is going to be saved/////////////////////////
-    private AnimationCurve Curvy;
+    private AnimationCurve curve;
 
     // Use this for initialization
     void Start()
     {
         //Saving the reference for the animator
-        Anitor = gameObject.GetComponent<Animator>();
+        animator = gameObject.GetComponent<Animator>();
     }
 
     void Update()
