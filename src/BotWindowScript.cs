@@ -40,16 +40,16 @@ public class BotWindowScript : MonoBehaviour
             if (Items[i].activeInHierarchy)
             {
                 Icon.sprite = Icons[i];
-                if (i + 1 == 1)
+                if (i == 0)
                 {
                     Title.text = Localization.GetString(language, "Title.Travels");
                 }
-                if (i + 1 == 2)
+                if (i == 1)
                 {
                     Title.text = Localization.GetString(language, "Title.Missions");
 
                 }
-                if (i + 1 == 3)
+                if (i == 2)
                 {
                     Title.text = Localization.GetString(language, "Title.Statistics");
 

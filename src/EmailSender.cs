@@ -1,10 +1,6 @@
 using UnityEngine;
 public class EmailSender : MonoBehaviour
 {
-    public EmailSender()
-    {
-    }
-
     #region EMAIL_SENDER
     public void EmailUsOnlineMode()
     {

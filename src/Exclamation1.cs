@@ -4,10 +4,6 @@ using System.Collections;
 
 public class Exclamation1 : MonoBehaviour
 {
-    public Exclamation1()
-    {
-    }
-
     // Use this for initialization
     IEnumerator Start()
     {

@@ -4,10 +4,6 @@ using UnityEngine.UI;
 public class Exclamation4 : MonoBehaviour
 {
 
-    public Exclamation4()
-    {
-    }
-
     // Use this for initialization
     void Awake()
     {
