@@ -24,10 +24,10 @@ public class ChallengeLevelManager : MonoBehaviour {
 		ui = GetComponent<ChallengeLevelUI> ();
 		LevelManager.gameDone = false;
 		int ballIndex = 0;
-		// Takes the index of the last entry in equipments[3] equal to 3. Index 1 or 11 and above
+		// Takes the index of the last ball marked 3 in equipments. Index 1 or 11 and above
 		// selects esfBall; no match leaves 0, which selects hexBall.
-		for (int i = 0, j = DataSaver.instance.equipments[3].Count; i < j; i++) {
-			if (DataSaver.instance.equipments[3][i] == 3) {
+		for (int i = 0, j = DataSaver.instance.equipments[(int)CustomizationManager.GearType.BALLS].Count; i < j; i++) {
+			if (DataSaver.instance.equipments[(int)CustomizationManager.GearType.BALLS][i] == 3) {
 				ballIndex = i;
 			}
 		}

@@ -78,8 +78,8 @@ public class CustomizationManager : MonoBehaviour
 			currentGear.Add(GetUsingIndex(i));
 			Texture gearTexture = ResourceLoader.GetGearTexture(game,(GearType)i,currentGear[i]);
 
-			// The ball also sets the trail texture, held in usingMats[4].
-			if(i == 3)
+			// The ball also sets the trail texture, held in usingMats[TRAILS].
+			if(i == (int)GearType.BALLS)
             {
 				// Ball index 1 or 11 and above uses the sphere mesh. All other balls use the hex
 				// mesh.
@@ -98,7 +98,7 @@ public class CustomizationManager : MonoBehaviour
 					hexBall.SetActive(true);
 				}
 
-				usingMats[4].mainTexture = ResourceLoader.GetGearTexture(game, GearType.TRAILS, currentGear[i]);
+				usingMats[(int)GearType.TRAILS].mainTexture = ResourceLoader.GetGearTexture(game, GearType.TRAILS, currentGear[i]);
             }
             else
             {
@@ -106,7 +106,7 @@ public class CustomizationManager : MonoBehaviour
 				tempMats[i].mainTexture = gearTexture;
             }
 			
-			if(i == 1)
+			if(i == (int)GearType.PANTS)
             {
 				gearTexture = ResourceLoader.GetGearTexture(game,GearType.SOCKS,currentGear[i]);
 				usingSocks.mainTexture = gearTexture;
@@ -138,7 +138,7 @@ public class CustomizationManager : MonoBehaviour
 
 					content.GetChild(i).GetChild(0).GetComponent<Image>().sprite = imagenes[selectedItemType].imagen[i];
 					// Pants icons get a larger frame.
-					if (itemType == 1)
+					if (itemType == (int)GearType.PANTS)
 					{
 						content.GetChild(i).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(50, 45);
 					}
@@ -182,7 +182,7 @@ public class CustomizationManager : MonoBehaviour
 
 		if (unlocked >= 1)
 		{
-			if (selectedItemType == 3)
+			if (selectedItemType == (int)GearType.BALLS)
 			{
 				if (number == 1 || number >= 11)
 				{
@@ -198,7 +198,7 @@ public class CustomizationManager : MonoBehaviour
 					usingHex.mainTexture = gearTexture;
 					viewHex.mainTexture = gearTexture;
 				}
-				usingMats[4].mainTexture = ResourceLoader.GetGearTexture(game, GearType.TRAILS, selectedItemNumber);
+				usingMats[(int)GearType.TRAILS].mainTexture = ResourceLoader.GetGearTexture(game, GearType.TRAILS, selectedItemNumber);
 			}
 			else
 			{
@@ -209,7 +209,7 @@ public class CustomizationManager : MonoBehaviour
 			toDisable.SetActive(false);
 			unlockWarning.SetActive(false);
 			SetUsingIndex(number);
-			if (selectedItemType == 1)
+			if (selectedItemType == (int)GearType.PANTS)
 			{
 				gearTexture = ResourceLoader.GetGearTexture(game,GearType.SOCKS,selectedItemNumber);
 				viewSocks.mainTexture = gearTexture;
@@ -220,7 +220,7 @@ public class CustomizationManager : MonoBehaviour
 		}
 		else
 		{
-			if (selectedItemType == 3)
+			if (selectedItemType == (int)GearType.BALLS)
 			{
 				if(number == 1 || number >= 11)
 				{
@@ -239,7 +239,7 @@ public class CustomizationManager : MonoBehaviour
 			{
 				tempMats[selectedItemType].mainTexture = gearTexture;
 
-				if (selectedItemType == 1)
+				if (selectedItemType == (int)GearType.PANTS)
 				{
 					viewSocks.mainTexture = ResourceLoader.GetGearTexture(game, GearType.SOCKS, selectedItemNumber);
 				}
@@ -338,9 +338,9 @@ public class CustomizationManager : MonoBehaviour
 	/// </summary>
 	int GetUsingIndex(int category)
     {
-		if(category >= 4)
+		if(category >= (int)GearType.TRAILS)
         {
-			category = 3;
+			category = (int)GearType.BALLS;
         }
 
 		int index = 0;
@@ -423,7 +423,7 @@ public class CustomizationManager : MonoBehaviour
             int equipmentUsing = GetUsingIndex(i);
             Texture gearTexture = ResourceLoader.GetGearTexture(game,(GearType)i,equipmentUsing);
 
-            if (i == 3)
+            if (i == (int)GearType.BALLS)
             {
                 if (equipmentUsing == 1 || equipmentUsing >= 11)
                 {
@@ -440,13 +440,13 @@ public class CustomizationManager : MonoBehaviour
                     hexBall.SetActive(true);
                 }
 
-                usingMats[4].mainTexture = ResourceLoader.GetGearTexture(game,GearType.TRAILS,equipmentUsing);
+                usingMats[(int)GearType.TRAILS].mainTexture = ResourceLoader.GetGearTexture(game,GearType.TRAILS,equipmentUsing);
             }
             else
             {
                 usingMats[i].mainTexture = gearTexture;
                 tempMats[i].mainTexture = gearTexture;
-                if (i == 1)
+                if (i == (int)GearType.PANTS)
                 {
                     gearTexture = ResourceLoader.GetGearTexture(game,GearType.SOCKS,equipmentUsing);
                     usingSocks.mainTexture = gearTexture;
