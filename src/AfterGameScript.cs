@@ -519,9 +519,9 @@ public class AfterGameScript : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
         totalRecivedCoins = finalCoins;
-        foreach (GameObject a in finalButtons)
+        foreach (GameObject button in finalButtons)
         {
-            a.GetComponent<Button>().interactable = true;
+            button.GetComponent<Button>().interactable = true;
         }
     }
 }

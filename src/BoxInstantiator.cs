@@ -36,18 +36,18 @@ public class BoxInstantiator : MonoBehaviour
             {
                 // Boxes / 2 is integer division, and the i / 2 shift centres each shorter row over
                 // the one below it. Rows stack 1.1 units apart, starting at a height of 0.6.
-                GameObject a = Instantiate(prefab, new Vector3(transform.position.x + (b - Boxes / 2 + (((float)i / 2))) * 1.1f, 0.6f + 1.1f * i, transform.position.z), Quaternion.identity);
+                GameObject box = Instantiate(prefab, new Vector3(transform.position.x + (b - Boxes / 2 + (float)i / 2) * 1.1f, 0.6f + 1.1f * i, transform.position.z), Quaternion.identity);
                 // The bottom row is a heavy, flattened steel base. GroundObject = true keeps it
                 // from ever scoring.
                 if(i == 0)
                 {
-                    a.GetComponent<Rigidbody>().mass = 99999;
-                    a.GetComponent<BoxScript>().GroundObject = true;
-                    a.GetComponent<MeshRenderer>().material = SteelMaterial;
-                    a.transform.localScale= new Vector3(0.8f, 0.3f, 0.8f);
-                    a.tag = "Net";
+                    box.GetComponent<Rigidbody>().mass = 99999;
+                    box.GetComponent<BoxScript>().GroundObject = true;
+                    box.GetComponent<MeshRenderer>().material = SteelMaterial;
+                    box.transform.localScale= new Vector3(0.8f, 0.3f, 0.8f);
+                    box.tag = "Net";
                 }
-                a.transform.SetParent(gameObject.transform);
+                box.transform.SetParent(gameObject.transform);
                
             }
             yield return new WaitForSeconds(0.05f);

@@ -9,13 +9,13 @@ public class BoxScript : MonoBehaviour
     /// <summary>
     /// Unity runs this handler as a coroutine, which allows the delayed Destroy.
     /// </summary>
-    IEnumerator OnCollisionEnter(Collision ground)
+    IEnumerator OnCollisionEnter(Collision collision)
     {
 
         
         // GroundObject is set before the wait, so each box scores at most once. Each box that
         // lands scores 25.
-        if (ground.gameObject.tag == "ground" && GroundObject == false)
+        if (collision.gameObject.tag == "ground" && GroundObject == false)
         {
             gameObject.GetComponent<Animation>().Play();
             LevelManager.totalGoals = LevelManager.totalGoals + 25;

@@ -147,11 +147,11 @@ public class ChestRewardController : MonoBehaviour
                         // Any stars past the threshold carry over to the next item.
                         currStars = (currStars + 1 + i) - items[currItem].starsReq;
 
-                        int currItemNew = currItem;
+                        int openedItem = currItem;
 
                         // Waits until CollectChest changes currItem, which happens when the player
                         // collects the chest.
-                        while (currItemNew == currItem)
+                        while (openedItem == currItem)
                         {
                             yield return new WaitForEndOfFrame();
                         }

@@ -69,26 +69,26 @@ public class GoalSpotMode : MonoBehaviour {
 			for (int j = 0; j < Boxes; j++) {
 				// Offset is scaled with the box size. Example: Boxes 8, x 0 gives j 0 at -3.2 and
 				// j 7 at 2.4; rows at y 0.4, 1.2, 2.0.
-				GameObject createBoxy = Instantiate(prefab, new Vector3(transform.position.x + (j - Boxes/2) * 0.8f,0.4f + 0.8f * i, transform.position.z), Quaternion.identity);
-				createBoxy.transform.localScale = new Vector3 (0.8f,0.8f,0.2f);
-				createBoxy.GetComponent<Rigidbody>().mass = 99999;
-				createBoxy.GetComponent<BoxScript> ().GroundObject = true;
-				createBoxy.GetComponent<MeshRenderer> ().material = SteelMaterial;
-				createBoxy.tag = "Net";
+				GameObject box = Instantiate(prefab, new Vector3(transform.position.x + (j - Boxes/2) * 0.8f,0.4f + 0.8f * i, transform.position.z), Quaternion.identity);
+				box.transform.localScale = new Vector3 (0.8f,0.8f,0.2f);
+				box.GetComponent<Rigidbody>().mass = 99999;
+				box.GetComponent<BoxScript> ().GroundObject = true;
+				box.GetComponent<MeshRenderer> ().material = SteelMaterial;
+				box.tag = "Net";
 
-				createBoxy.transform.SetParent (gameObject.transform);
+				box.transform.SetParent (gameObject.transform);
 
 
 				if(i == toDestroyLineaA && j == toDestroyA){
-					GameObject.Destroy(createBoxy);
+					GameObject.Destroy(box);
 				}
 
 				if(i == toDestroyLineaB && j == toDestroyB){
-					GameObject.Destroy(createBoxy);
+					GameObject.Destroy(box);
 				}
 		
 				// Every box ends without a Rigidbody, so the wall is not moved by physics.
-				Destroy(createBoxy.GetComponent<Rigidbody>());
+				Destroy(box.GetComponent<Rigidbody>());
 			}
 			// Rows appear 0.2 s apart.
 			yield return new WaitForSeconds (0.2f);
