@@ -253,28 +253,28 @@ public class AfterGameScript : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            CoinToTarget obji = Instantiate(thePrefab, chest[chestNumber].transform.parent.parent);
-            obji.transform.position = chest[chestNumber].transform.position + new Vector3(0, 0.5f, 0);
+            CoinToTarget coin = Instantiate(thePrefab, chest[chestNumber].transform.parent.parent);
+            coin.transform.position = chest[chestNumber].transform.position + new Vector3(0, 0.5f, 0);
 
-            obji.Target = finalCoin.transform;
-            obji.GetComponent<RectTransform>().sizeDelta = finalCoin.GetComponent<RectTransform>().sizeDelta * 0.5f;
-            obji.GetComponent<Image>().sprite = coinSprite;
-            obji.rewType = CoinToTarget.RewardType.Coin;
-            obji.Source = chest[chestNumber].transform;
-            obji.addMainValue = false;
-            obji.ExplosionRange = 0.7f;
-            obji.explosionSpeed = 6f;
-            obji.speed = 250f;
-            obji.scaleToTargetSpeed = 0.035f;
-            obji.PointsToGive = rewPerCoin;
+            coin.Target = finalCoin.transform;
+            coin.GetComponent<RectTransform>().sizeDelta = finalCoin.GetComponent<RectTransform>().sizeDelta * 0.5f;
+            coin.GetComponent<Image>().sprite = coinSprite;
+            coin.rewType = CoinToTarget.RewardType.Coin;
+            coin.Source = chest[chestNumber].transform;
+            coin.addMainValue = false;
+            coin.ExplosionRange = 0.7f;
+            coin.explosionSpeed = 6f;
+            coin.speed = 250f;
+            coin.scaleToTargetSpeed = 0.035f;
+            coin.PointsToGive = rewPerCoin;
             // Coins alternate between two audio sources so that consecutive coin sounds can
             // overlap.
-            obji.audioSource = sources[i % 2];
+            coin.audioSource = sources[i % 2];
             yield return new WaitForSeconds(0.05f);
-            obji.addValue = () => {
+            coin.addValue = () => {
                 totalRecivedCoins += rewPerCoin;
             };
-            obji.updateText = () =>
+            coin.updateText = () =>
             {
                 UpdateTexts();
             };
@@ -303,34 +303,34 @@ public class AfterGameScript : MonoBehaviour
 
             for (int i = 0; i < 11; i++)
             {
-                CoinToTarget obji = Instantiate(thePrefab, finalCoin.transform.parent.parent);
-                obji.transform.position = finalCoin.transform.position;
+                CoinToTarget coin = Instantiate(thePrefab, finalCoin.transform.parent.parent);
+                coin.transform.position = finalCoin.transform.position;
 
-                obji.Target = topBarCoin;
-                obji.GetComponent<Image>().sprite = coinSprite;
-                obji.rewType = CoinToTarget.RewardType.Coin;
-                obji.Source = finalCoin.transform;
-                obji.addMainValue = false;
-                obji.ExplosionRange = 0.7f;
-                obji.explosionSpeed = 6f;
-                obji.speed = 250f;
-                obji.scaleToTargetSpeed = 0.035f;
-                obji.PointsToGive = rewPerCoin;
-                obji.audioSource = sources[i % 2];
+                coin.Target = topBarCoin;
+                coin.GetComponent<Image>().sprite = coinSprite;
+                coin.rewType = CoinToTarget.RewardType.Coin;
+                coin.Source = finalCoin.transform;
+                coin.addMainValue = false;
+                coin.ExplosionRange = 0.7f;
+                coin.explosionSpeed = 6f;
+                coin.speed = 250f;
+                coin.scaleToTargetSpeed = 0.035f;
+                coin.PointsToGive = rewPerCoin;
+                coin.audioSource = sources[i % 2];
                 yield return new WaitForSeconds(0.05f);
 
                 Debug.Log("GotHere");
                 if (totalRecivedCoins >= rewPerCoin && i < 10)
                 {
-                    obji.addValue = () =>
+                    coin.addValue = () =>
                     {
                         DataSaver.instance.coins += Mathf.RoundToInt(rewPerCoin);
                     };
-                    obji.updateText = () =>
+                    coin.updateText = () =>
                     {
                         TopBarControl.UpdateTopBar();
                     };
-                    obji.audioSource = sources[0];
+                    coin.audioSource = sources[0];
                     // The rounded share is subtracted here, the same amount that is credited, so
                     // the two stay equal.
                     totalRecivedCoins -= Mathf.RoundToInt(rewPerCoin);
@@ -344,11 +344,11 @@ public class AfterGameScript : MonoBehaviour
                     {
                         Debug.Log("GotHereE");
                         int remainder = Mathf.RoundToInt(totalRecivedCoins);
-                        obji.addValue = () =>
+                        coin.addValue = () =>
                         {
                             DataSaver.instance.coins += remainder;
                         };
-                        obji.updateText = () =>
+                        coin.updateText = () =>
                         {
                             TopBarControl.UpdateTopBar();
                         };
@@ -357,24 +357,24 @@ public class AfterGameScript : MonoBehaviour
                         {
                             if (home)
                             {
-                                obji.addValue = () =>
+                                coin.addValue = () =>
                                 {
                                     DataSaver.instance.coins += remainder;
                                     EndAnimations();
                                 };
-                                obji.updateText = () =>
+                                coin.updateText = () =>
                                 {
                                     lvlManager.LoadHome();
                                 };
                             }
                             else
                             {
-                                obji.addValue = () =>
+                                coin.addValue = () =>
                                 {
                                     DataSaver.instance.coins += remainder;
                                     EndAnimations();
                                 };
-                                obji.updateText = () =>
+                                coin.updateText = () =>
                                 {
                                     lvlManager.ReloadLevel(true);
                                 };
@@ -387,22 +387,22 @@ public class AfterGameScript : MonoBehaviour
 
                         if (home)
                         {
-                            obji.addValue = () =>
+                            coin.addValue = () =>
                             {
                                 EndAnimations();
                             };
-                            obji.updateText = () =>
+                            coin.updateText = () =>
                             {
                                 lvlManager.LoadHome();
                             };
                         }
                         else
                         {
-                            obji.addValue = () =>
+                            coin.addValue = () =>
                             {
                                 EndAnimations();
                             };
-                            obji.updateText = () =>
+                            coin.updateText = () =>
                             {
                                 lvlManager.ReloadLevel(true);
                             };
@@ -449,24 +449,24 @@ public class AfterGameScript : MonoBehaviour
                 // down only as each heart arrives.
                 DataSaver.instance.hearts -= 1f;
                 TopBarControl.UpdateTopBar();
-                CoinToTarget obji = Instantiate(thePrefab, topBarHeart.parent);
-                obji.GetComponent<Image>().sprite = heartSprite;
-                obji.transform.position = topBarHeart.position;
-                obji.Target = buttonHeart.transform;
-                obji.audioSource = sources[i % 2];
-                obji.rewType = CoinToTarget.RewardType.Heart;
-                obji.Source = topBarHeart;
-                obji.addMainValue = false;
-                obji.ExplosionRange = 0;
-                obji.explosionSpeed = 5f;
-                obji.ExplosionDuration = 0;
-                obji.speed = 50;
-                obji.scaleToTargetSpeed = 0.01f;
-                obji.doFinalAnim = false;
-                obji.addValue = () => {
+                CoinToTarget heart = Instantiate(thePrefab, topBarHeart.parent);
+                heart.GetComponent<Image>().sprite = heartSprite;
+                heart.transform.position = topBarHeart.position;
+                heart.Target = buttonHeart.transform;
+                heart.audioSource = sources[i % 2];
+                heart.rewType = CoinToTarget.RewardType.Heart;
+                heart.Source = topBarHeart;
+                heart.addMainValue = false;
+                heart.ExplosionRange = 0;
+                heart.explosionSpeed = 5f;
+                heart.ExplosionDuration = 0;
+                heart.speed = 50;
+                heart.scaleToTargetSpeed = 0.01f;
+                heart.doFinalAnim = false;
+                heart.addValue = () => {
                     lvlManager.cost--;
                 };
-                obji.updateText = () =>
+                heart.updateText = () =>
                 {
                     livesCostText.text = lvlManager.cost.ToString();
                 };

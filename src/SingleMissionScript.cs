@@ -154,25 +154,25 @@ public class SingleMissionScript : MonoBehaviour
         float rewPerCoin = Reward / 20.0f;
         for (int i = 0; i < 20; i++)
         {
-            var obji = Instantiate(thePrefab, finalCoin.transform.parent.parent);
-            obji.transform.position = sourceCoin.transform.position;
-            obji.Target = finalCoin.transform;
-            obji.GetComponent<Image>().sprite = coinSprite;
-            obji.rewType = CoinToTarget.RewardType.Coin;
-            obji.Source = sourceCoin;
-            obji.addMainValue = true;
-            obji.ExplosionRange = 10;
-            obji.explosionSpeed = 6;
-            obji.speed = 100;
-            obji.scaleToTargetSpeed = 0.05f;
-            obji.PointsToGive = rewPerCoin;
+            var coin = Instantiate(thePrefab, finalCoin.transform.parent.parent);
+            coin.transform.position = sourceCoin.transform.position;
+            coin.Target = finalCoin.transform;
+            coin.GetComponent<Image>().sprite = coinSprite;
+            coin.rewType = CoinToTarget.RewardType.Coin;
+            coin.Source = sourceCoin;
+            coin.addMainValue = true;
+            coin.ExplosionRange = 10;
+            coin.explosionSpeed = 6;
+            coin.speed = 100;
+            coin.scaleToTargetSpeed = 0.05f;
+            coin.PointsToGive = rewPerCoin;
             // Coin sounds alternate between the first two sources, so audioSource needs at least
             // two entries.
-            obji.audioSource = this.audioSource[i % 2];
+            coin.audioSource = this.audioSource[i % 2];
             // Only the last coin finishes the mission and may show an interstitial.
             if(i == 19)
             {
-                obji.updateText = () => { LastCoinReached(); };
+                coin.updateText = () => { LastCoinReached(); };
                 if(!MacroAdsManager.Instance.NoAds)
                 {
                     MacroAdsManager.Instance.ShowInterstitial();
