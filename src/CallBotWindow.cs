@@ -62,7 +62,7 @@ public class CallBotWindow : MonoBehaviour
             // StopIt cancels a pending disable from BotWindowScript.Close that is still waiting
             // out its animation.
             BotWindow.GetComponent<BotWindowScript>().StopIt();
-            BotWindow.gameObject.SetActive(true);
+            BotWindow.SetActive(true);
             // The guard skips codes with no content slot, such as 5.
             if (ClickedContent < Content.Length)
             {
@@ -74,7 +74,7 @@ public class CallBotWindow : MonoBehaviour
         else if (ActualContetnt != ClickedContent && ClickedContent < 5)//si el boton que se apreta es diferente al que se abrio la ventana no la va a cerrar, lo que va a hacer es decirle que cierre el actual contenido y abra el que se apreta
         {
             // Switching content leaves the window open. Only the content slots change.
-            BotWindow.gameObject.SetActive(true);
+            BotWindow.SetActive(true);
             //aqui le pide cerrar el contenido activo que tiene almacenado en un int
             Content[ActualContetnt].gameObject.SetActive(false);
             //aqui le da la orden de abrir el contenido clckeado
@@ -85,7 +85,7 @@ public class CallBotWindow : MonoBehaviour
         else if (ActualContetnt == ClickedContent && ClickedContent < 5)// si el boton es uno que podria abrir cualquier cosa y si es igual al contenido que esta dentro de la ventana la cierra
         {
             Content[ClickedContent].gameObject.SetActive(false);
-            BotWindow.gameObject.SetActive(false);
+            BotWindow.SetActive(false);
             //aqui le dice que esta ventana esta cerrada
             WindowOn = false;
         }

@@ -92,7 +92,7 @@ public class EnergyManager
     {
         // Time to the next heart plus 900 s for each further missing heart. With max 5, 2 hearts
         // and 300 s left: 300 + 900 * 2 = 2100 s.
-        DateTime toFullCharge = rechargeDate.AddSeconds(GetTimeToRecharge() + (rechargeTime * (float)(DataSaver.instance.maxHearts - (DataSaver.instance.hearts + 1))));
+        DateTime toFullCharge = rechargeDate.AddSeconds(GetTimeToRecharge() + (rechargeTime * (DataSaver.instance.maxHearts - (DataSaver.instance.hearts + 1))));
         TimeSpan timeToFullCharge = toFullCharge - rechargeDate;
         return timeToFullCharge;
     }

@@ -52,7 +52,7 @@ public static class GlobalDateTime {
 					_lastCheckTime = Time.realtimeSinceStartup;
 					// Example: intPart 100, fractPart 0x40000000 gives (100000 + 250) / 1000 =
 					// 100.25 seconds.
-					_onlineTime = (double)( intPart * 1000 + ( fractPart * 1000 ) / 0x100000000L ) / (double)milisecondInASecond;
+					_onlineTime = (double)( intPart * 1000 + ( fractPart * 1000 ) / 0x100000000L ) / milisecondInASecond;
 					return _onlineTime;
 				} catch ( Exception exception ) {
 					if ( socket != null )
